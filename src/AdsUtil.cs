@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Mathfs;
 using ExitGames.Client.Photon;
 using Photon;
 

@@ -4,6 +4,10 @@ using UnityEngine;
 
 public class BattleManager
 {
+	public const int USER_CHARA_PLAYER = 0;
+
+	public const int USER_CHARA_ENEMY = 1;
+
 	public bool isTutorial = true;
 
 	public int onlineMode = -1;

@@ -9,6 +9,13 @@ public class ColorUtil {
 		return new Color( (float)(r)/255f, (float)(g)/255f, (float)(b)/255f, a );
 	}
 
+	/// <summary>
+	/// 0–255 channels with alpha 1.
+	/// </summary>
+	public static Color colorRGB255(int r,int g,int b){
+		return colorRGB255( r, g, b, 1f );
+	}
+
 
 	public static Color diff(Color target, Color curCol){
 		// Each channel is target minus current, so results can be negative.

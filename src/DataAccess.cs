@@ -118,7 +118,7 @@ public class DataAccess<T>
 	public void getDataInit(ref CSVReader<T> reader,ref List<T> dataList,ref Dictionary<string,string> map,ref MethodInfo mi, ref int lineCnt)
 	{
 		map = this.getMap(this.dataFieldStr);
-		reader = new CSVReader<T>(useResource?CSVReader<T>.ReaderType.Resource:CSVReader<T>.ReaderType.Application);
+		reader = new CSVReader<T>(useResource?CSVReader<T>.ReaderType.Resource:CSVReader<T>.ReaderType.Data);
                 reader.init(map, this.dataFilePath, quartdelete);
 		dataList = new List<T>();
 		// className must resolve through Type.GetType and must have a public static parameterless

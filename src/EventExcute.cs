@@ -26,6 +26,7 @@ public class EventExcute
 	private bool readScriptFlag = true;
 
 	private List< WaitData > pWaitDataList = new List< WaitData >();
+	private List< KeyWaitData > pKeyWaitDataList = new List< KeyWaitData >();
 	private List< SEProcData > pSEProcDataList = new List< SEProcData >();
 	private List< BGMProcData > pBGMProcDataList = new List< BGMProcData >();
 	private List< TitleProcData > pTitleDataList = new List< TitleProcData >();
@@ -96,7 +97,7 @@ public class EventExcute
 
 	/// <summary>
 	/// Each "method" entry is routed by NAME into its own queue; unknown names and other kinds are
-	/// dropped silently. "wait" goes to WaitData, so KeyWaitData is never queued from here.
+	/// dropped silently. "wait" goes to WaitData and "keyWait" to KeyWaitData.
 	/// </summary>
 	public void createExecuteEventData( List< EventEngine.EventData > eventDataList )
 	{
@@ -106,6 +107,9 @@ public class EventExcute
 			if ( "method".Equals( eventData.EVENT_KIND ) ) {
 				if ( "wait".Equals( eventData.NAME ) ) {
 					pWaitDataList.Add( WaitData.create( this , eventData.args ) );
+				}
+				if ( "keyWait".Equals( eventData.NAME ) ) {
+					pKeyWaitDataList.Add( KeyWaitData.create( this , eventData.args ) );
 				}
 				if ( "se".Equals( eventData.NAME ) ) {
 					pSEProcDataList.Add( SEProcData.create( this , eventData.args ) );
@@ -168,6 +172,7 @@ public class EventExcute
 				pWaitDataList.Remove( data );
 			}
 		}
+		pKeyWaitDataList.RemoveAll( data => data.update() );
 
 		{
 			List< SEProcData > removeList = new List< SEProcData >();
@@ -830,6 +835,9 @@ public class EventProcData  : EventExecuteData
 			return true;
 		} else if ( "active".Equals( this.proc ) ) {
 			this.layer.setActive( true );
+			return true;
+		} else if ( "updateStatus".Equals( this.proc ) ) {
+			this.layer.updateStatus();
 			return true;
 		} else if ( "startBackLoop".Equals( this.proc ) ) {
 			return true;

@@ -173,7 +173,7 @@ public class FirstLayer : BaseLayer
         bird.setScale(0,0);
         back.addChild(bird);
 
-        bird.addAnime("fly").setAnimeParam(true,8,"3:4:5:4");
+        bird.addAnime("fly").setAnimeParam(true,8,"3:4:5:4",':');
         bird.addAnime("wait").setAnimeParam(true,8,"6");
         bird.useAnime("fly");
     }

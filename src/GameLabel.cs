@@ -46,6 +46,15 @@ public class GameLabel : BaseSprite
 	}
 
 	/// <summary>
+	/// 生成（テキストなし）
+	/// </summary>
+	/// <returns></returns>
+	public static GameLabel create( string fontFliePath, int size, bool shadow )
+	{
+		return create( fontFliePath, size, shadow, string.Empty );
+	}
+
+	/// <summary>
 	/// 生成
 	/// </summary>
 	/// <returns></returns>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SerializableClass;
 
 /// <summary>
 /// Networked object that carries one player's system counters, fighter data, recent inputs and

@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using SerializableClass;
 
 /// <summary>
 /// Named room whose name is its ID, with a player count refreshed from the lobby room list.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PokeFighterLib;
 
 using System.Reflection; //リフレクションを扱う
 /// <summary>

@@ -460,7 +460,7 @@ public class WorldLayer : BaseLayer
             {
                 wsys.setMaxSpeed(0.5f);
                 wsys.worldPlain.setInitScrollSpeed(-0.054f);
-                wsys.updateCameraHeightType(WorldSystem.CameraHeightType.NORMAL, 0);
+                wsys.updateCameraHeightType(0, 0);
 
                 // The player must be created here, since updateOpening and updateEventMessage use
                 // it from MAIN onward.

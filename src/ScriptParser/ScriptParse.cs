@@ -44,7 +44,7 @@ namespace ScriptParser
 
         static readonly Regex VALUE_STRING_REGEX = new Regex("^(" + '"' + @".+?" + '"' + @"|" + '"' + '"' + ")", RegexOptions.IgnoreCase);
 
-        static readonly Regex RESERVE_REGEX = new Regex("^(True|False|and|or|not|is not|is|not in|in)", RegexOptions.IgnoreCase);
+        static readonly Regex RESERVE_REGEX = new Regex("^(True|False|and|or|not|is not|is|not in|in)\\b", RegexOptions.IgnoreCase);
         static readonly Dictionary<string, ScriptToken> reserveMap = new Dictionary<string, ScriptToken>()
         {
             {"True",new ScriptToken("true","bool")},
@@ -867,9 +867,8 @@ namespace ScriptParser
                 {
                     // The order of these checks matters. Reserved words come before identifiers,
                     // so "and" is never read as a variable. Function names also come before
-                    // identifiers. RESERVE_REGEX has no word boundary, so an identifier that
-                    // begins with a reserved word, such as "order" or "island", is split at that
-                    // prefix.
+                    // identifiers. RESERVE_REGEX ends at a word boundary, so an identifier that
+                    // begins with a reserved word, such as "order" or "island", stays whole.
                     if (checkToken(SPACE_REGEX, "SPACE", ref str, ref tokenList)){
                     }
                     else if (checkToken(COMMENT_REGEX, "COMMENT", ref str, ref tokenList)){
@@ -1160,14 +1159,12 @@ namespace ScriptParser
             }
             else if (isIntType(type))
             {
-                // int and float values alike are parsed as float and truncated. A float argument
-                // is therefore returned boxed as int, and casting it to float, for example in
-                // getValue<float>, fails.
+                // int values are parsed as float and truncated.
                 return (int)float.Parse(value);
             }
             else if (isFloatType(type))
             {
-                return (int)float.Parse(value);
+                return float.Parse(value);
             }
             else if (isStringType(type))
             {

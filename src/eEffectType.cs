@@ -1,0 +1,22 @@
+
+/// <summary>
+/// スキルの追加効果（BattleConst の状態コード）
+/// </summary>
+public enum eEffectType
+{
+	TEISHI = BattleConst.STATUS_STUN,
+	GUARDBREAK = BattleConst.STATUS_GUARD_BREAK,
+	STOPSKILL = BattleConst.STATUS_SKILL_LOCK,
+	ATTACK_DOWN = BattleConst.STATUS_ATK_DOWN,
+	DEFENS_DOWN = BattleConst.STATUS_DEF_DOWN,
+	HIT_DOWN = BattleConst.STATUS_HIT_DOWN,
+	KAIHI_DOWN = BattleConst.STATUS_KAIHI_DOWN,
+	SPHIT_DOWN = BattleConst.STATUS_SP_KAIHUKU_DOWN,
+	CRITICAL_DOWN = BattleConst.STATUS_CRITICAL_DOWN,
+	ATTACK_UP = BattleConst.STATUS_ATK_UP,
+	DEFENS_UP = BattleConst.STATUS_DEF_UP,
+	HIT_UP = BattleConst.STATUS_HIT_UP,
+	KAIHI_UP = BattleConst.STATUS_KAIHI_UP,
+	SPHIT_UP = BattleConst.STATUS_SP_KAIHUKU_UP,
+	CRITICAL_UP = BattleConst.STATUS_CRITICAL_UP,
+}

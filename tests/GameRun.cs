@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A game booted as the host boots it, with its own save folder and NCMB store.
+/// </summary>
+public class GameRun
+{
+	public readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public GameRun()
+	{
+		Directory.CreateDirectory(folder);
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", folder);
+		Environment.SetEnvironmentVariable("GAME_NCMB_STORE", Path.Combine(folder, "ncmb.json"));
+		UnityEngine.Random.InitState(1);
+	}
+
+	public GameRun boot()
+	{
+		Host.Boot();
+		return this;
+	}
+
+	public string[] screen() { return Host.Screen(); }
+
+	public bool shows(string text) { return screen().Any(line => line.Contains(text)); }
+
+	public void tap(float x, float y) { Host.Tap(x, y); }
+
+	public void wait(int frames) { Host.Wait(frames); }
+
+	/// <summary>
+	/// Runs frames until the text shows, at most the given number.
+	/// </summary>
+	public void waitFor(string text, int frames = 600)
+	{
+		for (int i = 0; i < frames && !shows(text); i++) {
+			Host.Wait(1);
+		}
+		Assert.True(shows(text), "not shown: " + text + "\n" + string.Join("\n", screen()));
+	}
+
+	public SceneEngine engine { get { return UnityEngine.Object.FindObjectOfType<SceneEngine>(); } }
+}
