@@ -122,6 +122,7 @@ public class SceneEngine : MonoBehaviour
 			}
 		}
 		pc = 0;
+		sp.setValue("newGameEvent", string.Empty);
 	}
 
 	void Update()
@@ -200,7 +201,11 @@ public class SceneEngine : MonoBehaviour
 	private void setValues()
 	{
 		sp.setValue("event", ee.dao.getEvent());
-		sp.setValue("newGameEvent", ee.titleLayer.getEvent());
+		// The new game's intro event is handed to the story once: the save forgets it.
+		if (ee.titleLayer.getEvent() != string.Empty) {
+			sp.setValue("newGameEvent", ee.titleLayer.getEvent());
+			ee.titleLayer.setEvent(string.Empty);
+		}
 		sp.setValue("onlineEvent", ee.titleLayer.getOnlineEvent());
 		sp.setValue("selectID", ee.selectLayer.getSelectID());
 		sp.setValue("battleBGM", ee.dao.getBattleBGM());
