@@ -6,8 +6,6 @@ using UnityEngine;
 /// text block held in Name; a spacer row (Mode -999) shows nothing.
 /// </summary>
 public class EndingCharaCell : BaseSprite {
-	private static readonly string[] RANK_WORD = new string[] { "E", "D", "C", "B", "A", "S" };
-
 	public GameWindow back;
 
 	private GameLabel l_head;
@@ -15,6 +13,7 @@ public class EndingCharaCell : BaseSprite {
 	private GameLabel l_info;
 	private GameLabel l_result;
 	private GameLabel l_text;
+	private GameSprite rankicon;
 
 	public CharaSpriteChash chash;
 
@@ -46,11 +45,16 @@ public class EndingCharaCell : BaseSprite {
 
 		l_head = createLabel(32, 172f, -10f);
 		l_name = createLabel(32, 172f, -50f);
-		l_info = createLabel(32, 172f, -90f);
+		l_info = createLabel(32, 220f, -90f);
 		l_result = createLabel(32, 610f, -10f);
 		l_result.setAnchor(TextAnchor.UpperRight);
 		// The summary text runs on below the row, over the spacer row that follows it.
 		l_text = createLabel(24, 172f, -10f);
+
+		rankicon = GameSprite.create("system/rankicon");
+		rankicon.setScale(2, 2);
+		rankicon.setPosition(172f, -90f, -12f);
+		back.addChild(rankicon);
 	}
 
 	private GameLabel createLabel(int size, float x, float y) {
@@ -95,7 +99,11 @@ public class EndingCharaCell : BaseSprite {
 		bool isBattle = data.Mode >= 0;
 		l_head.setText(isBattle ? head : string.Empty);
 		l_name.setText(isBattle ? data.Name : string.Empty);
-		l_info.setText(isBattle ? "ランク " + RANK_WORD[data.Rank] + "  LV " + data.LV : string.Empty);
+		// The rank icon frames of the battle lists: 0 to 5 for ranks E to S, 8 for the tutorial
+		// opponent (rank 50), 9 for the boss (rank 100).
+		rankicon.setPattern(data.Rank == 100 ? 9 : data.Rank == 50 ? 8 : data.Rank);
+		rankicon.setVisible(isBattle);
+		l_info.setText(isBattle ? "LV " + data.LV : string.Empty);
 		l_result.setText(isBattle ? result : string.Empty);
 		l_text.setText(data.Mode == -1 ? data.Name : string.Empty);
 	}
