@@ -63,13 +63,14 @@ public class EventExcute
     	// then throws, so these objects must exist before init runs.
     	adsystem = GameObject.Find("UnityAds").GetComponent<UnityAdsScript>();
     	mbSystem = GameObject.Find("MBSystem").GetComponent<MBSystem>();
-    	userData = UserData.create("SpriteData,CharaData,BattleData,SkillData,ItemData,BattleResultData,ParamUpData");
+    	userData = UserData.create("SpriteData,CharaData,BattleData,SkillData,ItemData,BattleResultData,ParamUpData,MapData,MapEventData,MapMoveData,QuartMapCreateEnemyData");
     	s_mger = SoundManager.create();
 		// Z positions set the draw order of the layers: title 9000 is furthest back, system -900
-		// nearest. The map layer is not created here, so mapLayer stays null until set elsewhere,
-		// and map commands depend on that.
+		// nearest.
 		titleLayer = TitleLayer.create(this);
 		titleLayer.setPositionZ(9000);
+		mapLayer = MapLayer.create(this);
+		mapLayer.setPositionZ(9000);
 		eventLayer = EventLayer.create(this);
 		eventLayer.setPositionZ(8000);
 		battleLayer = BattleLayer.create(this);

@@ -135,6 +135,10 @@ public class SystemTabLayer : BaseLayer
         {
             case 0:
                 // Only tab 0 can report an event back to the caller.
+                if (eventExecute.dao.isQuartUseFlag())
+                {
+                    return quartMapLayer.update();
+                }
                 return mainLayer.update();
             case 1:
                 statusLayer.update();
@@ -160,6 +164,12 @@ public class SystemTabLayer : BaseLayer
             case 0:
                 //アクティブ切り替え
                 setAllActive(false);
+                if (eventExecute.dao.isQuartUseFlag())
+                {
+                    quartMapLayer.setActive(true);
+                    quartMapLayer.init();
+                    break;
+                }
                 mainLayer.setActive(true);
                 mainLayer.init();
                 break;

@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The region map (MapLayer through the story's map command) and the dungeon (QuartMapLayer on the
+/// home tab while the dungeon flag is set), on the maps in src/Resources/quartmap: map_000 is
+/// floor from row 2 down, the player starts at (1,2), the exit is at (0,7), one enemy roams.
+/// </summary>
+public class MapTests
+{
+	const string DUNGEON_HELP = "移動したい方向を押してください。";
+	const string MAP_HELP = "移動したい場所をタップしてください。";
+
+	/// <summary>
+	/// A new game to the home screen (the first character, the intro event, tutorial skipped).
+	/// </summary>
+	static GameRun home()
+	{
+		GameRun run = StartTests.toTitle(new GameRun().boot());
+		run.tap(320, 330);
+		run.waitFor("NO DATA");
+		run.tap(320, 800);
+		run.waitFor("新規");
+		run.tap(182, 890);
+		run.waitFor("決定");
+		run.tap(182, 890);
+		run.waitFor("名前を入力");
+		Host.Type("Taro");
+		run.waitFor("開始");
+		run.tap(182, 890);
+		run.waitFor("闘技場の街");
+		run.engine.ee.dao.setSkipTutorial(true);
+		for (int i = 0; i < 40 && !run.shows("今日の行動"); i++) {
+			run.tap(320, 480);
+			run.wait(30);
+		}
+		run.waitFor("今日の行動");
+		return run;
+	}
+
+	/// <summary>
+	/// Home, then the dungeon flag (what a dungeon place on the region map sets) while the status
+	/// tab shows, then back to tab 0. The roaming enemy is put aside unless kept.
+	/// </summary>
+	static GameRun dungeon(bool keepEnemy = false)
+	{
+		GameRun run = home();
+		for (int i = 0; i < 20 && !run.shows("ステータス"); i++) {
+			run.tap(192, 48);
+			run.wait(10);
+		}
+		run.waitFor("ステータス");
+		run.engine.ee.dao.setQuartUseFlag(true);
+		run.tap(64, 48);
+		run.waitFor(DUNGEON_HELP);
+		if (!keepEnemy) {
+			enemy(run).isActive = false;
+		}
+		return run;
+	}
+
+	static List<QuartMapEventData> events(GameRun run)
+	{
+		QuartMapLayer layer = run.engine.ee.tabLayer.quartMapLayer;
+		FieldInfo field = typeof(QuartMapLayer).GetField("mapData", BindingFlags.NonPublic | BindingFlags.Instance);
+		return ((QuartMapData)field.GetValue(layer)).getEventDataList();
+	}
+
+	static QuartMapEventData enemy(GameRun run) { return events(run).First(e => e.EventName == "enemy"); }
+
+	static Vector3 player(GameRun run) { return run.engine.ee.tabLayer.quartMapLayer.quartEventExecute.player.MapPosition; }
+
+	/// <summary>
+	/// Holds a pad button (it fires after 4 frames held) and lets the step play out.
+	/// </summary>
+	static void press(GameRun run, float x, float y)
+	{
+		EngineHost.SetTouch(x, y, true);
+		run.wait(6);
+		EngineHost.SetTouch(x, y, false);
+		run.wait(20);
+	}
+
+	static void down(GameRun run) { press(run, 320, 246); }
+
+	/// <summary>
+	/// Taps the place with that index on the region map, then "移動する".
+	/// </summary>
+	static void travel(GameRun run, int place)
+	{
+		FieldInfo field = typeof(MapLayer).GetField("iconBtns", BindingFlags.NonPublic | BindingFlags.Instance);
+		Vector3 icon = ((List<GameButton>)field.GetValue(run.engine.ee.mapLayer))[place].getPositionWorld();
+		run.tap(icon.x + 36, icon.y - 36);
+		run.waitFor("移動する");
+		run.wait(40);
+		run.tap(320, 490);
+		run.wait(40);
+	}
+
+	/// <summary>
+	/// Down five times from (1,2): (0,3) (1,4) (0,5) (1,6) (0,7), the exit.
+	/// </summary>
+	static GameRun regionMap()
+	{
+		GameRun run = dungeon();
+		for (int i = 0; i < 5; i++) {
+			down(run);
+		}
+		run.waitFor(MAP_HELP);
+		return run;
+	}
+
+	[Fact]
+	public void TheDungeonOnTheHomeTabStepsOncePerPadPressAndItsExitOpensTheRegionMap()
+	{
+		GameRun run = dungeon();
+		Assert.Equal(new Vector3(1, 2, 0), player(run));
+		down(run);
+		Assert.Equal(new Vector3(0, 3, 0), player(run));
+		Assert.Equal(99, run.engine.ee.dao.getQuartMapTime());
+		for (int i = 0; i < 4; i++) {
+			down(run);
+		}
+		run.waitFor(MAP_HELP);
+		Assert.False(run.shows(DUNGEON_HELP));
+		Assert.False(run.engine.ee.dao.isQuartUseFlag());
+		Assert.Equal(99, run.engine.ee.dao.getDate());
+	}
+
+	[Fact]
+	public void TheStorysMapCommandTravelsADayAPlaceAndADungeonPlaceOpensTheDungeon()
+	{
+		GameRun run = regionMap();
+		travel(run, 1);
+		Assert.Equal(98, run.engine.ee.dao.getDate());
+		Assert.Equal(1, run.engine.ee.mapLayer.getPosID());
+		Assert.True(run.shows(MAP_HELP));
+		travel(run, 2);
+		run.waitFor(DUNGEON_HELP);
+		Assert.True(run.engine.ee.dao.isQuartUseFlag());
+		Assert.Equal("map_000", run.engine.ee.dao.getQuartMapName());
+		Assert.Equal(new Vector3(1, 2, 0), player(run));
+	}
+
+	[Fact]
+	public void ATownRollsItsEventAndTheStoryReturnsHome()
+	{
+		GameRun run = regionMap();
+		travel(run, 0);
+		run.waitFor("今日の行動");
+		Assert.False(run.shows(MAP_HELP));
+		Assert.Equal(98, run.engine.ee.dao.getDate());
+	}
+
+	[Fact]
+	public void AWallOrAOneFrameTapTakesNoTurn()
+	{
+		GameRun run = dungeon();
+		press(run, 320, 438);
+		run.tap(320, 246);
+		run.wait(20);
+		Assert.Equal(new Vector3(1, 2, 0), player(run));
+		Assert.Equal(100, run.engine.ee.dao.getQuartMapTime());
+	}
+
+	[Fact]
+	public void AnEnemyInSightChasesTheWaitingPlayerAndStartsABattle()
+	{
+		GameRun run = dungeon(true);
+		QuartMapEventData enemy = MapTests.enemy(run);
+		enemy.MapPosition = new Vector3(2, 4, 0);
+		press(run, 320, 342);
+		Assert.Equal(new Vector3(1, 3, 0), enemy.MapPosition);
+		Assert.Equal(Color.red, enemy.sprite.getColor());
+		press(run, 320, 342);
+		Assert.Equal("battle_quart", run.engine.ee.dao.getEvent());
+		Assert.Equal(500, run.engine.ee.dao.getBattleEnemyId());
+		Assert.Equal(100 - 2 - 19, run.engine.ee.dao.getQuartMapTime());
+		run.wait(60);
+		Assert.False(run.shows(DUNGEON_HELP));
+	}
+
+	[Fact]
+	public void ALostDungeonBattleReturnsToTheCheckpoint()
+	{
+		GameRun run = dungeon(true);
+		enemy(run).MapPosition = new Vector3(1, 3, 0);
+		press(run, 320, 342);
+		Assert.Equal("battle_quart", run.engine.ee.dao.getEvent());
+		for (int i = 0; i < 200 && !run.shows(DUNGEON_HELP); i++) {
+			run.wait(60);
+			run.tap(320, 480);
+		}
+		run.waitFor(DUNGEON_HELP);
+		Assert.Equal("map_001", run.engine.ee.dao.getQuartMapName());
+		Assert.Equal(new Vector3(5, 17, 0), player(run));
+	}
+
+	[Fact]
+	public void TheTimeLimitEndsTheDungeonOnTheRegionMap()
+	{
+		GameRun run = dungeon();
+		run.engine.ee.dao.setQuartMapTime(2);
+		down(run);
+		Assert.Equal(1, run.engine.ee.dao.getQuartMapTime());
+		Assert.True(run.shows(DUNGEON_HELP));
+		run.engine.ee.dao.setDate(1);
+		down(run);
+		run.waitFor("時は来た");
+		run.waitFor(MAP_HELP);
+		Assert.False(run.engine.ee.dao.isQuartUseFlag());
+	}
+}
