@@ -169,6 +169,8 @@ public class BattleManager
 					charaData2.SKILL_LIST = StringUtil.toIntList(charaData2.SKILL_LIST_STRING, ':');
 					charaData2.ITEM_LIST_STRING = obj.cd.ITEM_LIST_STRING;
 					charaData2.ITEM_LIST = StringUtil.toIntList(charaData2.ITEM_LIST_STRING, ':');
+					charaData2.GET_ITEM_LIST = StringUtil.toIntList(charaData2.GET_ITEM_LIST_STRING, ':');
+					charaData2.LV_OF_SKILL_EXP_LIST = new List<int>();
 					obj.cd = charaData2;
 					charaData2.AITYPE = -1;
 					break;
@@ -419,6 +421,7 @@ public class BattleManager
 		updateDrawAbilitySprite();
 		updateDrawActionBtn();
 		updateDrawTimmerSprite();
+		checkServerErrorOnline();
 		updateAfterOnline();
 		updateAIAfter();
 		updateTimeAfter();

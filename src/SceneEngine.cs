@@ -44,6 +44,7 @@ public class SceneEngine : MonoBehaviour
 		ComPrefab.prefab_Effect = createPrefab("prefab_Effect", typeof(GameEffect), typeof(SpriteRenderer), typeof(AudioSource));
 		ComPrefab.prefab_GameBitLabel = createPrefab("prefab_GameBitLabel", typeof(GameBitLabel), typeof(MeshFilter), typeof(MeshRenderer));
 		ComPrefab.prefab_QuartMapChip = createPrefab("prefab_QuartMapChip", typeof(QuartMapChip), typeof(SpriteRenderer));
+		ComPrefab.prefab_PhotonGameObject = createPrefab("prefab_PhotonGameObject", typeof(PhotonView), typeof(PhotonGameObject));
 	}
 
 	/// <summary>

@@ -80,7 +80,9 @@ public static class PhotonNetwork
 		GameObject prefab = (GameObject)typeof(ComPrefab).GetField(prefabName).GetValue(null);
 		lastUsedViewSubId++;
 		PhotonView view = instantiate(prefab, position, rotation, LOCAL_ACTOR);
-		mirrorMap.Add(view, instantiate(prefab, position, rotation, REMOTE_ACTOR));
+		PhotonView remoteView = instantiate(prefab, position, rotation, REMOTE_ACTOR);
+		remoteView.gameObject.AddComponent<RemotePlayer>();
+		mirrorMap.Add(view, remoteView);
 		return view.gameObject;
 	}
 
@@ -134,7 +136,7 @@ public static class PhotonNetwork
 		}
 	}
 
-	// PhotonHandler.LateUpdate: what each local object writes, its mirror reads
+	// PhotonHandler.LateUpdate: what each local object writes, its mirror reads, and the remote player answers
 	internal static void serialize()
 	{
 		foreach (KeyValuePair<PhotonView, PhotonView> views in mirrorMap)
@@ -142,6 +144,7 @@ public static class PhotonNetwork
 			PhotonStream stream = new PhotonStream(true, null);
 			views.Key.serialize(stream);
 			views.Value.serialize(new PhotonStream(false, stream.ToArray()));
+			views.Value.GetComponent<RemotePlayer>().answer();
 		}
 	}
 }
