@@ -7,36 +7,6 @@ using Xunit;
 public class BattleTests
 {
 	/// <summary>
-	/// From the title: a new game in slot 1, its intro, then the first-day tutorial skipped, up to the home menu.
-	/// </summary>
-	static GameRun toHome(GameRun run)
-	{
-		StartTests.toTitle(run);
-		run.tap(320, 330);
-		run.waitFor("NO DATA");
-		run.tap(320, 830);
-		run.wait(30);
-		run.tap(210, 890);
-		run.waitFor("決定");
-		run.tap(210, 890);
-		run.waitFor("名前を入力");
-		Host.Type("テスト");
-		run.wait(10);
-		run.tap(210, 890);
-		run.waitFor("ここが闘技場の街か");
-		for (int i = 0; i < 10 && !run.shows("スキップする"); i++) {
-			run.tap(320, 480);
-			run.wait(60);
-		}
-		run.tap(420, 349);
-		for (int i = 0; i < 10 && !run.shows("同ランク対戦"); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
-		return run;
-	}
-
-	/// <summary>
 	/// Opens the same-rank list from the home menu and starts a battle with the first card.
 	/// </summary>
 	static void startSameRank(GameRun run)
@@ -87,7 +57,7 @@ public class BattleTests
 	[Fact]
 	public void ASameRankBattleFromTheHomeMenuRunsToAWinAndItsRewardIsSaved()
 	{
-		GameRun run = toHome(new GameRun().boot());
+		GameRun run = TabMenuTests.toHome(new GameRun().boot());
 		EventExcute ee = run.engine.ee;
 		CharaData strong = ee.createCharaData();
 		strong.ATK = 99;
@@ -106,7 +76,7 @@ public class BattleTests
 	[Fact]
 	public void ATapOnASkillIconMakesThePlayerAct()
 	{
-		GameRun run = toHome(new GameRun().boot());
+		GameRun run = TabMenuTests.toHome(new GameRun().boot());
 		startSameRank(run);
 		BattleManager b = battle(run);
 		for (int i = 0; i < 120; i++) {
@@ -125,7 +95,7 @@ public class BattleTests
 	public void DownloadedOpponentsAppearInTheListAfterAnUploadFromAnotherSave()
 	{
 		// Save A: rank D, ten days in, wins a battle; its result screen uploads the character.
-		GameRun a = toHome(new GameRun().boot());
+		GameRun a = TabMenuTests.toHome(new GameRun().boot());
 		EventExcute ee = a.engine.ee;
 		CharaData chara = ee.createCharaData();
 		chara.Rank = 1;
@@ -143,7 +113,7 @@ public class BattleTests
 		// Save B (another player, same server): rank D, has fought five of the six local rank-D opponents lately.
 		GameRun b = new GameRun();
 		Environment.SetEnvironmentVariable("GAME_NCMB_STORE", System.IO.Path.Combine(a.folder, "ncmb.json"));
-		toHome(b.boot());
+		TabMenuTests.toHome(b.boot());
 		EventExcute eb = b.engine.ee;
 		CharaData mine = eb.createCharaData();
 		mine.Rank = 1;
@@ -161,7 +131,7 @@ public class BattleTests
 	/// </summary>
 	static BattleManager battleRunning()
 	{
-		GameRun run = toHome(new GameRun().boot());
+		GameRun run = TabMenuTests.toHome(new GameRun().boot());
 		startSameRank(run);
 		return battle(run);
 	}

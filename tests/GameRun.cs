@@ -46,5 +46,32 @@ public class GameRun
 		Assert.True(shows(text), "not shown: " + text + "\n" + string.Join("\n", screen()));
 	}
 
+	/// <summary>
+	/// Taps the middle of the screen until the text shows.
+	/// </summary>
+	public void tapUntil(string text)
+	{
+		for (int i = 0; i < 40 && !shows(text); i++) {
+			tap(320, 480);
+			wait(30);
+		}
+		waitFor(text);
+	}
+
+	/// <summary>
+	/// Screen position of the first label that shows the text.
+	/// </summary>
+	public Vector2 at(string text)
+	{
+		string[] point = screen().First(line => line.Contains(text)).Split(':')[0].Split(',');
+		return new Vector2(float.Parse(point[0]), float.Parse(point[1]));
+	}
+
+	public void tapText(string text)
+	{
+		Vector2 point = at(text);
+		tap(point.x, point.y);
+	}
+
 	public SceneEngine engine { get { return UnityEngine.Object.FindObjectOfType<SceneEngine>(); } }
 }

@@ -15,39 +15,12 @@ public class MapTests
 	const string MAP_HELP = "移動したい場所をタップしてください。";
 
 	/// <summary>
-	/// A new game to the home screen (the first character, the intro event, tutorial skipped).
-	/// </summary>
-	static GameRun home()
-	{
-		GameRun run = StartTests.toTitle(new GameRun().boot());
-		run.tap(320, 330);
-		run.waitFor("NO DATA");
-		run.tap(320, 800);
-		run.waitFor("新規");
-		run.tap(182, 890);
-		run.waitFor("決定");
-		run.tap(182, 890);
-		run.waitFor("名前を入力");
-		Host.Type("Taro");
-		run.waitFor("開始");
-		run.tap(182, 890);
-		run.waitFor("闘技場の街");
-		run.engine.ee.dao.setSkipTutorial(true);
-		for (int i = 0; i < 40 && !run.shows("今日の行動"); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
-		run.waitFor("今日の行動");
-		return run;
-	}
-
-	/// <summary>
 	/// Home, then the dungeon flag (what a dungeon place on the region map sets) while the status
 	/// tab shows, then back to tab 0. The roaming enemy is put aside unless kept.
 	/// </summary>
 	static GameRun dungeon(bool keepEnemy = false)
 	{
-		GameRun run = home();
+		GameRun run = StoryTests.home(new GameRun().boot());
 		for (int i = 0; i < 20 && !run.shows("ステータス"); i++) {
 			run.tap(192, 48);
 			run.wait(10);

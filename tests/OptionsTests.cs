@@ -4,56 +4,11 @@ using Xunit;
 
 public class OptionsTests
 {
-	/// <summary>
-	/// A new game in slot 1, with the home tutorial skipped at its own prompt.
-	/// </summary>
-	static GameRun home(GameRun run)
-	{
-		StartTests.toTitle(run);
-		run.tap(320, 330);
-		run.waitFor("NO DATA");
-		run.tap(100, 830);
-		run.waitFor("新規");
-		run.tap(200, 880);
-		run.waitFor("決定");
-		run.tap(200, 880);
-		run.waitFor("名前を入力");
-		Host.Type("Taro");
-		run.waitFor("開始");
-		run.tap(200, 880);
-		tapUntil(run, "スキップする");
-		run.tap(448, 349);
-		run.wait(30);
-		tapUntil(run, "同ランク対戦");
-		return run;
-	}
-
 	static GameRun options(GameRun run)
 	{
 		run.tap(576, 48);
 		run.waitFor("各種設定を行えます");
 		return run;
-	}
-
-	/// <summary>
-	/// Taps the middle of the screen until the text shows.
-	/// </summary>
-	static void tapUntil(GameRun run, string text)
-	{
-		for (int i = 0; i < 20 && !run.shows(text); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
-		run.waitFor(text);
-	}
-
-	/// <summary>
-	/// Screen position of the first label that shows the text.
-	/// </summary>
-	static Vector2 at(GameRun run, string text)
-	{
-		string[] point = run.screen().First(line => line.Contains(text)).Split(':')[0].Split(',');
-		return new Vector2(float.Parse(point[0]), float.Parse(point[1]));
 	}
 
 	static AudioSource bgm()
@@ -64,7 +19,7 @@ public class OptionsTests
 	[Fact]
 	public void AVolumeChangeIsStoredAndSurvivesARestart()
 	{
-		GameRun run = options(home(new GameRun().boot()));
+		GameRun run = options(TabMenuTests.toHome(new GameRun().boot()));
 		run.tap(556, 830);
 		run.wait(2);
 		Assert.Equal("92,826: 4", run.screen().First(line => line.StartsWith("92,826")));
@@ -81,14 +36,14 @@ public class OptionsTests
 	[Fact]
 	public void CreditsScrollToTheirEndAndClose()
 	{
-		GameRun run = options(home(new GameRun().boot()));
+		GameRun run = options(TabMenuTests.toHome(new GameRun().boot()));
 		string last = new DataAccess<CreditData>("CreditData", "data/CreditData", true).getData().Last().Name;
 		run.tap(346, 230);
 		run.waitFor("CREDIT");
-		float lastY = at(run, last).y;
+		float lastY = run.at(last).y;
 		Assert.True(lastY < 0);
 		for (int i = 0; i < 3000 && run.shows("CREDIT"); i++) {
-			lastY = at(run, last).y;
+			lastY = run.at(last).y;
 			run.wait(1);
 		}
 		Assert.False(run.shows("CREDIT"));
@@ -99,7 +54,7 @@ public class OptionsTests
 	[Fact]
 	public void TipsPageForward()
 	{
-		GameRun run = options(home(new GameRun().boot()));
+		GameRun run = options(TabMenuTests.toHome(new GameRun().boot()));
 		run.tap(556, 230);
 		run.waitFor("1/25");
 		Assert.True(run.shows("- パラメータについて -"));
@@ -113,7 +68,7 @@ public class OptionsTests
 	[Fact]
 	public void TheAdRewardAfterEnoughBattlesAddsExpAndResetsTheCounter()
 	{
-		GameRun run = home(new GameRun().boot());
+		GameRun run = TabMenuTests.toHome(new GameRun().boot());
 		EventExcute ee = run.engine.ee;
 		ee.dao.setExpAdsDate(3);
 		Assert.False(run.shows("EXPアップ"));
@@ -160,7 +115,7 @@ public class OptionsTests
 	[Fact]
 	public void EachSettingRowStepsRoundItsValuesAndIsStoredAndAppliedAtOnce()
 	{
-		GameRun run = options(home(new GameRun().boot()));
+		GameRun run = options(TabMenuTests.toHome(new GameRun().boot()));
 		// The 変更 buttons from the top: BGM, SE, FPS, days per battle, SNS, and how many values each has.
 		float[] rows = { 830, 718, 606, 494, 382 };
 		int[] values = { 6, 6, 4, 3, 4 };
@@ -188,7 +143,7 @@ public class OptionsTests
 	[Fact]
 	public void BackToTitleLoadsTheFirstScene()
 	{
-		GameRun run = options(home(new GameRun().boot()));
+		GameRun run = options(TabMenuTests.toHome(new GameRun().boot()));
 		run.tap(106, 230);
 		run.waitFor("Tap Start");
 		Assert.False(run.shows("各種設定"));
@@ -199,7 +154,7 @@ public class OptionsTests
 	[Fact]
 	public void CreditsAndHelpCloseWithBackAndOpenAgainAfterTheTabIsLeftWithThemOpen()
 	{
-		GameRun run = options(home(new GameRun().boot()));
+		GameRun run = options(TabMenuTests.toHome(new GameRun().boot()));
 		run.tap(556, 230);
 		run.waitFor("1/25");
 		run.tap(212, 180);
@@ -240,16 +195,16 @@ public class OptionsTests
 		run.tap(320, 330);
 		run.waitFor("プレイするデータを選んでください");
 		run.wait(300);
-		Assert.Equal(4f, at(run, "プレイするデータ").x);
+		Assert.Equal(4f, run.at("プレイするデータ").x);
 		run.tap(100, 830);
 		run.waitFor("新規:新しくゲームを始めます");
 		float least = 4;
 		for (int i = 0; i < 300; i++) {
 			run.wait(1);
-			least = System.Math.Min(least, at(run, "新規:新しくゲームを始めます").x);
+			least = System.Math.Min(least, run.at("新規:新しくゲームを始めます").x);
 		}
 		Assert.True(least < 4f);
-		Assert.Equal(4f, at(run, "新規:新しくゲームを始めます").x);
+		Assert.Equal(4f, run.at("新規:新しくゲームを始めます").x);
 	}
 
 	[Fact]

@@ -28,30 +28,8 @@ public class StoryTests
 		for (int i = 0; i < 7; i++) {
 			run.engine.ee.sdao.setTutorialStatusById(i, 1);
 		}
-		tapThrough(run, "今日の行動");
+		run.tapUntil("今日の行動");
 		return run;
-	}
-
-	/// <summary>
-	/// Taps the middle of the screen until the text shows.
-	/// </summary>
-	internal static void tapThrough(GameRun run, string text)
-	{
-		for (int i = 0; i < 40 && !run.shows(text); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
-		run.waitFor(text);
-	}
-
-	/// <summary>
-	/// Taps the label that shows the text.
-	/// </summary>
-	internal static void tapText(GameRun run, string text)
-	{
-		string line = run.screen().First(l => l.Contains(text));
-		string[] point = line.Substring(0, line.IndexOf(':')).Split(',');
-		run.tap(float.Parse(point[0]), float.Parse(point[1]));
 	}
 
 	/// <summary>
@@ -71,13 +49,13 @@ public class StoryTests
 		GameRun run = home(new GameRun().boot());
 		EventExcute ee = run.engine.ee;
 		run.engine.em.gold(500);
-		tapText(run, "酒場");
+		run.tapText("酒場");
 		run.waitFor("いらっしゃい");
 		run.tap(320, 480);
 		run.waitFor("飲む");
-		tapText(run, "飲む");
+		run.tapText("飲む");
 		run.waitFor("力がみなぎって");
-		tapThrough(run, "今日の行動");
+		run.tapUntil("今日の行動");
 		Assert.Equal(400, run.engine.em.gold());
 		// Three points spread over seven entries: the first counts ten a point.
 		Assert.Equal(3, ee.dao.getParamUpListById(0) / 10 + Enumerable.Range(1, 6).Sum(ee.dao.getParamUpListById));
@@ -147,7 +125,7 @@ public class StoryTests
 		// A rank E player at the last day is not invited to the tournament: the ending opens.
 		ee.dao.setDate(0);
 		Assert.Contains("招待状は届かなかった", homeEvents(run));
-		tapText(run, "エンディングへ");
+		run.tapText("エンディングへ");
 		run.waitFor("YOUR RECORD", 1200);
 		Assert.True(run.shows("Rival50") && run.shows("Rival100") && run.shows("最終成績"));
 		// A tap a second through the record, the credits and the unlocks, to the first scene's title.

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class TabMenuTests
@@ -60,16 +61,6 @@ public class TabMenuTests
 		ee.setCharaData(cd);
 	}
 
-	/// <summary>
-	/// The screen point of a label's text (its left edge, as the host reports it).
-	/// </summary>
-	static float[] where(GameRun run, string text)
-	{
-		string line = run.screen().First(l => l.Contains(": " + text));
-		string[] xy = line.Substring(0, line.IndexOf(':')).Split(',');
-		return new float[] { float.Parse(xy[0]), float.Parse(xy[1]) };
-	}
-
 	[Fact]
 	public void EachTabOpensFromTheHomeScreen()
 	{
@@ -114,8 +105,8 @@ public class TabMenuTests
 		setChara(run, cd => { cd.EXP = 500; cd.ATK = 25; cd.Growth_ATK = 2; });
 		run.tap(PARAM, TAB_Y);
 		run.waitFor("25 → 26  必要EXP 80");
-		float[] row = where(run, "25 → 26  必要EXP 80");
-		run.tap(580, row[1] + 20);
+		Vector2 row = run.at("25 → 26  必要EXP 80");
+		run.tap(580, row.y + 20);
 		run.waitFor("26 → 27  必要EXP 80");
 		Assert.True(run.shows("420"));
 		CharaData now = run.engine.ee.createCharaData();
@@ -187,8 +178,8 @@ public class TabMenuTests
 		run.engine.ee.sdao.setGameTimeSpeed(1);
 		run.engine.ee.sdao.setTutorialStatusById(2, 1);
 		reopenHome(run);
-		float[] entry = where(run, "フリーランク対戦(1)");
-		run.tap(entry[0] + 40, entry[1] - 16);
+		Vector2 entry = run.at("フリーランク対戦(1)");
+		run.tap(entry.x + 40, entry.y - 16);
 		run.waitFor("フリー対戦チケット数が経過日数分必要です。");
 		Assert.Equal(1, run.engine.ee.dao.getBattleModeCntById(1));
 	}
@@ -207,11 +198,11 @@ public class TabMenuTests
 		Assert.True(run.shows("220 → 230  必要EXP 40"));
 		Assert.True(run.shows("99 Max"));
 
-		float[] hit = where(run, "99 Max");
-		run.tap(580, hit[1] + 20);
+		Vector2 hit = run.at("99 Max");
+		run.tap(580, hit.y + 20);
 		run.wait(5);
-		float[] critical = where(run, "2 → 3  必要EXP 135");
-		run.tap(580, critical[1] + 20);
+		Vector2 critical = run.at("2 → 3  必要EXP 135");
+		run.tap(580, critical.y + 20);
 		run.wait(5);
 		CharaData cd2 = run.engine.ee.createCharaData();
 		Assert.Equal(99, cd2.HIT);
@@ -226,14 +217,14 @@ public class TabMenuTests
 		setChara(run, cd => { cd.EXP = 1000; cd.Growth_OF_SKILL_LIST_STRING = "0:0:0:0:0:0"; });
 		run.tap(PARAM, TAB_Y);
 		run.waitFor("回し蹴り");
-		float[] row = where(run, "回し蹴り");
-		run.tap(580, row[1] - 22);
+		Vector2 row = run.at("回し蹴り");
+		run.tap(580, row.y - 22);
 		run.waitFor("回し蹴りを習得しました。");
 		Assert.True(run.shows("習得済み"));
 		CharaData cd2 = run.engine.ee.createCharaData();
 		Assert.Contains(103, cd2.GET_SKILL_LIST);
 		Assert.Equal(700, cd2.EXP);
-		run.tap(580, row[1] - 22);
+		run.tap(580, row.y - 22);
 		run.wait(5);
 		Assert.Equal(700, run.engine.ee.createCharaData().EXP);
 	}
@@ -261,8 +252,8 @@ public class TabMenuTests
 	{
 		GameRun run = toHome(new GameRun().boot());
 		EventExcute ee = run.engine.ee;
-		float[] bar = where(run, "酒場");
-		run.tap(bar[0] + 20, bar[1] - 16);
+		Vector2 bar = run.at("酒場");
+		run.tap(bar.x + 20, bar.y - 16);
 		run.wait(5);
 		Assert.Equal("event_bar_001", ee.dao.getEvent());
 		Assert.Null(UnityEngine.GameObject.Find("MainLayer"));

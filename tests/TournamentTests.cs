@@ -21,7 +21,7 @@ public class TournamentTests
 		ee.dao.setLocalTutorialStatusById(7, 1);
 		ee.dao.setDate(0);
 		StoryTests.reopenHome(run);
-		StoryTests.tapThrough(run, "今日の行動");
+		run.tapUntil("今日の行動");
 		return run;
 	}
 
@@ -33,10 +33,10 @@ public class TournamentTests
 	{
 		run.waitFor(button, 8000);
 		run.wait(10);
-		StoryTests.tapText(run, button);
+		run.tapText(button);
 		run.waitFor("OK");
 		run.wait(10);
-		StoryTests.tapText(run, "OK");
+		run.tapText("OK");
 		run.waitFor("GUARD");
 		for (int i = 0; i < 200 && !run.shows("勝利！") && !run.shows("敗北"); i++) {
 			run.tap(90, 300);
@@ -52,7 +52,7 @@ public class TournamentTests
 	{
 		GameRun run = invited();
 		EventExcute ee = run.engine.ee;
-		StoryTests.tapText(run, "大会");
+		run.tapText("大会");
 		playMatch(run, "試合へ");
 		playMatch(run, "試合続行");
 		// The two wins end the player's match: its result is stored and the bracket moves on.
@@ -69,7 +69,7 @@ public class TournamentTests
 		Assert.True(ee.dao.isTournamentStartEnd());
 		// Back to the home screen, so no bracket is left running when the next test boots.
 		run.wait(10);
-		StoryTests.tapText(run, "戻る");
+		run.tapText("戻る");
 		run.waitFor("今日の行動");
 	}
 
@@ -88,7 +88,7 @@ public class TournamentTests
 		data.Add("UserId", legend.UserId);
 		data.Add("Ver", ComConst.NOW_VERSION);
 		data.SaveAsync(error => { });
-		StoryTests.tapText(run, "殿堂");
+		run.tapText("殿堂");
 		run.waitFor("レジェンドとなったキャラクターの一覧です。", 2000);
 		run.waitFor("Hero");
 		Assert.True(run.shows("新しい順"));
