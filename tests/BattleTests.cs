@@ -30,13 +30,15 @@ public class BattleTests
 	/// </summary>
 	static string fight(GameRun run)
 	{
-		for (int i = 0; i < 200; i++) {
+		// The end message shows only for a short while, so it is looked for on every frame.
+		for (int i = 0; i < 12000; i++) {
 			if (run.shows("勝利！")) return "勝利！";
 			if (run.shows("敗北...")) return "敗北...";
-			run.tap(90, 300);
-			run.wait(30);
-			run.tap(240, 300);
-			run.wait(30);
+			if (i % 30 == 0) {
+				run.tap(i % 60 == 0 ? 90 : 240, 300);
+			} else {
+				run.wait(1);
+			}
 		}
 		return string.Join("\n", run.screen());
 	}
@@ -83,7 +85,10 @@ public class BattleTests
 			run.wait(1);
 			Assert.False(b.actionData != null && b.actionData.user == 0);
 		}
-		int sp = b.bcdList[0].charaData.SP;
+		// A tap while the enemy acts is not taken, so the tap comes once no action runs.
+		for (int i = 0; i < 600 && b.actionData != null; i++) {
+			run.wait(1);
+		}
 		run.tap(90, 300);
 		for (int i = 0; i < 60 && !(b.actionData != null && b.actionData.user == 0); i++) {
 			run.wait(1);
