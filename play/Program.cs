@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 /// The console host: does the Unity player's part. It registers the two scenes, loads "FirstScene",
 /// runs frames and reads one command a line from standard input:
 ///   tap X Y    a touch down and up at screen point X,Y (640x960, origin bottom left)
+///   hold X Y N a touch held at X,Y for N frames, then up
 ///   wait N     N frames
 ///   type TEXT  into the active input field
 ///   screen     each visible label's text with its position, top to bottom
@@ -32,8 +33,13 @@ public static class Host
 
 	public static void Tap(float x, float y)
 	{
+		Hold(x, y, 1);
+	}
+
+	public static void Hold(float x, float y, int frames)
+	{
 		EngineHost.SetTouch(x, y, true);
-		EngineHost.RunFrame();
+		Wait(frames);
 		EngineHost.SetTouch(x, y, false);
 		EngineHost.RunFrame();
 	}
@@ -72,6 +78,10 @@ public static class Host
 			case "tap":
 				string[] point = words[1].Split(' ');
 				Tap(float.Parse(point[0]), float.Parse(point[1]));
+				break;
+			case "hold":
+				string[] held = words[1].Split(' ');
+				Hold(float.Parse(held[0]), float.Parse(held[1]), int.Parse(held[2]));
 				break;
 			case "wait":
 				Wait(int.Parse(words[1]));

@@ -33,6 +33,8 @@ public class GameRun
 
 	public void tap(float x, float y) { Host.Tap(x, y); }
 
+	public void hold(float x, float y, int frames) { Host.Hold(x, y, frames); }
+
 	public void wait(int frames) { Host.Wait(frames); }
 
 	/// <summary>
