@@ -54,11 +54,16 @@ public class StoryTests
 		run.tap(320, 480);
 		run.waitFor("飲む");
 		run.tapText("飲む");
+		run.waitFor("今日の一杯");
+		run.tap(320, 480);
+		run.wait(75);
+		run.tap(320, 480);
 		run.waitFor("力がみなぎって");
 		run.tapUntil("今日の行動");
 		Assert.Equal(400, run.engine.em.gold());
-		// Three points spread over seven entries: the first counts ten a point.
-		Assert.Equal(3, ee.dao.getParamUpListById(0) / 10 + Enumerable.Range(1, 6).Sum(ee.dao.getParamUpListById));
+		// The roulette's entry ("1" to "3") in points, spread over seven entries, the first
+		// counting ten a point.
+		Assert.Equal(run.engine.em.getRouletteResult() + 1, ee.dao.getParamUpListById(0) / 10 + Enumerable.Range(1, 6).Sum(ee.dao.getParamUpListById));
 		Assert.Equal("", ee.dao.getEvent());
 		Assert.True(run.shows("酒場"));
 	}
