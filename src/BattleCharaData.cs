@@ -331,9 +331,9 @@ public class BattleCharaData
                 {
                     if (time <= 300)
                     {
-                        corData.IRYOKU += 15;
-                        corData.HIT += 20;
-                        corData.CRITICAL += 10;
+                        addCorData.IRYOKU += 15;
+                        addCorData.HIT += 20;
+                        addCorData.CRITICAL += 10;
                         isTest = true;
                     }
                 }

@@ -9,7 +9,7 @@ public class BattleTests
 	/// <summary>
 	/// Opens the same-rank list from the home menu and starts a battle with the first card.
 	/// </summary>
-	static void startSameRank(GameRun run)
+	internal static void startSameRank(GameRun run)
 	{
 		run.tap(200, 818);
 		run.waitFor("Lv昇順");
@@ -67,11 +67,11 @@ public class BattleTests
 		startSameRank(run);
 		Assert.Equal("勝利！", fight(run));
 		run.tap(320, 480);
-		closeResult(run, "残り 99日");
+		closeResult(run, "残り 98日");
 		GameDataAccess saved = GameDataAccess.create(SaveData.load(ee.saveData.ID));
 		Assert.InRange(saved.getGold(), 1, 999);
 		Assert.Equal(20, saved.createCharaData().RankPoint);
-		Assert.Equal(99, saved.getDate());
+		Assert.Equal(98, saved.getDate());
 		Assert.False(saved.isBattleResultActive());
 	}
 
@@ -227,5 +227,79 @@ public class BattleTests
 		chara.RankPoint = -5;
 		chara.updateRank(false);
 		Assert.Equal((2, 0), (chara.Rank, chara.RankPoint));
+	}
+
+	/// <summary>
+	/// Fights until the win message shows (it shows only for a short while, so it is looked for on
+	/// every frame): taps the tutorial's talk away, holds GUARD in its guard steps, waits in the
+	/// step that asks to do nothing, and taps the first skill otherwise.
+	/// </summary>
+	static void fightTutorial(GameRun run, BattleTutorial tutorial)
+	{
+		for (int i = 0; i < 12000 && !run.shows("勝利！"); i++) {
+			if (tutorial.isActive) {
+				run.tap(320, 480);
+			} else if (tutorial.phase == 3 || tutorial.phase == 5) {
+				run.hold(330, 80, 2);
+			} else if (tutorial.phase != 6 && i % 30 == 0) {
+				run.tap(90, 300);
+			}
+			run.wait(1);
+		}
+		Assert.True(run.shows("勝利！"), string.Join("\n", run.screen()));
+	}
+
+	[Fact]
+	public void TheTutorialBattleIsGuidedStepByStepToAWinAndMarkedDone()
+	{
+		GameRun run = StoryTests.home(new GameRun().boot());
+		EventExcute ee = run.engine.ee;
+		ee.dao.setSkipTutorial(false);
+		StoryTests.reopenHome(run);
+		run.tapUntil("スキップしない");
+		run.tapText("スキップしない");
+		run.tapUntil("まずはこちらをタップして");
+		run.tap(320, 480);
+		run.wait(10);
+		run.tapText("チュートリアル");
+		run.waitFor("教官");
+		run.wait(30);
+		run.tap(320, 776);
+		run.waitFor("OK");
+		run.tap(182, 890);
+		run.waitFor("GUARD");
+		BattleTutorial tutorial = battle(run).battleTutorial;
+		fightTutorial(run, tutorial);
+		Assert.Equal(9, tutorial.phase);
+		run.tap(320, 480);
+		run.waitFor("チュートリアル完了");
+		closeResult(run, "同ランク対戦");
+		Assert.Equal(1, GameDataAccess.create(SaveData.load(ee.saveData.ID)).getEventStatusById(4));
+	}
+
+	[Fact]
+	public void APromotionBattleWonRaisesTheRankAndSavesIt()
+	{
+		GameRun run = StoryTests.home(new GameRun().boot());
+		EventExcute ee = run.engine.ee;
+		CharaData chara = ee.createCharaData();
+		chara.RankPoint = 100;
+		chara.ATK = chara.HIT = 99;
+		ee.setCharaData(chara);
+		StoryTests.reopenHome(run);
+		run.waitFor("Dランク昇格戦");
+		run.tapText("Dランク昇格戦");
+		run.waitFor("Lv昇順");
+		run.wait(30);
+		run.tap(320, 776);
+		run.waitFor("OK");
+		run.tap(182, 890);
+		run.waitFor("GUARD");
+		Assert.Equal("勝利！", fight(run));
+		run.tap(320, 480);
+		closeResult(run, "同ランク対戦");
+		CharaData saved = GameDataAccess.create(SaveData.load(ee.saveData.ID)).createCharaData();
+		Assert.Equal(1, saved.Rank);
+		Assert.InRange(saved.RankPoint, 0, 99);
 	}
 }

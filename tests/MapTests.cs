@@ -5,29 +5,29 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The region map (MapLayer through the story's map command) and the dungeon (QuartMapLayer on the
-/// home tab while the dungeon flag is set), on the maps in src/Resources/quartmap: map_000 is
-/// floor from row 2 down, the player starts at (1,2), the exit is at (0,7), one enemy roams.
+/// The region map (MapLayer, run by the story after a new game's intro and after a dungeon exit)
+/// and the dungeon (QuartMapLayer on the home tab while the dungeon flag is set), on the maps in
+/// src/Resources/quartmap: map_000 is floor from row 2 down, the player starts at (1,2), the exit
+/// is at (0,7), one enemy roams.
 /// </summary>
 public class MapTests
 {
 	const string DUNGEON_HELP = "移動したい方向を押してください。";
-	const string MAP_HELP = "移動したい場所をタップしてください。";
+	internal const string MAP_HELP = "移動したい場所をタップしてください。";
 
 	/// <summary>
-	/// Home, then the dungeon flag (what a dungeon place on the region map sets) while the status
-	/// tab shows, then back to tab 0. The roaming enemy is put aside unless kept.
+	/// A new game, to the region map its intro ends on.
+	/// </summary>
+	static GameRun regionMap() { return StoryTests.home(new GameRun().boot(), MAP_HELP); }
+
+	/// <summary>
+	/// The region map's dungeon place, to the dungeon on the home tab. The roaming enemy is put
+	/// aside unless kept.
 	/// </summary>
 	static GameRun dungeon(bool keepEnemy = false)
 	{
-		GameRun run = StoryTests.home(new GameRun().boot());
-		for (int i = 0; i < 20 && !run.shows("ステータス"); i++) {
-			run.tap(192, 48);
-			run.wait(10);
-		}
-		run.waitFor("ステータス");
-		run.engine.ee.dao.setQuartUseFlag(true);
-		run.tap(64, 48);
+		GameRun run = regionMap();
+		travel(run, 2);
 		run.waitFor(DUNGEON_HELP);
 		if (!keepEnemy) {
 			enemy(run).isActive = false;
@@ -51,9 +51,7 @@ public class MapTests
 	/// </summary>
 	static void press(GameRun run, float x, float y)
 	{
-		EngineHost.SetTouch(x, y, true);
-		run.wait(6);
-		EngineHost.SetTouch(x, y, false);
+		run.hold(x, y, 6);
 		run.wait(20);
 	}
 
@@ -74,22 +72,47 @@ public class MapTests
 	}
 
 	/// <summary>
-	/// Down five times from (1,2): (0,3) (1,4) (0,5) (1,6) (0,7), the exit.
+	/// Taps through the new game's intro until the text shows; the region map the intro ends on is
+	/// left for the town, whose event brings the player home. The new-game helpers share it.
 	/// </summary>
-	static GameRun regionMap()
+	internal static void throughIntro(GameRun run, string text)
 	{
-		GameRun run = dungeon();
-		for (int i = 0; i < 5; i++) {
-			down(run);
+		for (int i = 0; i < 40 && !run.shows(text); i++) {
+			if (run.shows(MAP_HELP)) {
+				travel(run, 0);
+				run.waitFor("今日の行動");
+			} else {
+				run.tap(320, 480);
+				run.wait(30);
+			}
 		}
-		run.waitFor(MAP_HELP);
-		return run;
+		run.waitFor(text);
 	}
 
 	[Fact]
-	public void TheDungeonOnTheHomeTabStepsOncePerPadPressAndItsExitOpensTheRegionMap()
+	public void ANewGameEndsOnTheRegionMapWhereARoadTakesADayAndTheTownLeadsHome()
+	{
+		GameRun run = regionMap();
+		Assert.Equal(100, run.engine.ee.dao.getDate());
+		travel(run, 1);
+		Assert.Equal(99, run.engine.ee.dao.getDate());
+		Assert.Equal(1, run.engine.ee.mapLayer.getPosID());
+		Assert.True(run.shows(MAP_HELP));
+		travel(run, 0);
+		run.waitFor("今日の行動");
+		Assert.False(run.shows(MAP_HELP));
+		Assert.Equal(98, run.engine.ee.dao.getDate());
+	}
+
+	/// <summary>
+	/// map_000: down five times from (1,2): (0,3) (1,4) (0,5) (1,6) (0,7), the exit.
+	/// </summary>
+	[Fact]
+	public void TheDungeonPlaceOpensTheDungeonOnTheHomeTabWhosePadStepsOncePerHoldAndWhoseExitLeadsToTheMap()
 	{
 		GameRun run = dungeon();
+		Assert.True(run.engine.ee.dao.isQuartUseFlag());
+		Assert.Equal("map_000", run.engine.ee.dao.getQuartMapName());
 		Assert.Equal(new Vector3(1, 2, 0), player(run));
 		down(run);
 		Assert.Equal(new Vector3(0, 3, 0), player(run));
@@ -101,31 +124,6 @@ public class MapTests
 		Assert.False(run.shows(DUNGEON_HELP));
 		Assert.False(run.engine.ee.dao.isQuartUseFlag());
 		Assert.Equal(99, run.engine.ee.dao.getDate());
-	}
-
-	[Fact]
-	public void TheStorysMapCommandTravelsADayAPlaceAndADungeonPlaceOpensTheDungeon()
-	{
-		GameRun run = regionMap();
-		travel(run, 1);
-		Assert.Equal(98, run.engine.ee.dao.getDate());
-		Assert.Equal(1, run.engine.ee.mapLayer.getPosID());
-		Assert.True(run.shows(MAP_HELP));
-		travel(run, 2);
-		run.waitFor(DUNGEON_HELP);
-		Assert.True(run.engine.ee.dao.isQuartUseFlag());
-		Assert.Equal("map_000", run.engine.ee.dao.getQuartMapName());
-		Assert.Equal(new Vector3(1, 2, 0), player(run));
-	}
-
-	[Fact]
-	public void ATownRollsItsEventAndTheStoryReturnsHome()
-	{
-		GameRun run = regionMap();
-		travel(run, 0);
-		run.waitFor("今日の行動");
-		Assert.False(run.shows(MAP_HELP));
-		Assert.Equal(98, run.engine.ee.dao.getDate());
 	}
 
 	[Fact]

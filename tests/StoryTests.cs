@@ -6,10 +6,11 @@ public class StoryTests
 {
 	/// <summary>
 	/// A new game from the title to the home screen: the first character, the name "Taro", the
-	/// intro event. The home tutorial is marked skipped (the game's own save flag) while the intro
-	/// talks, so the home menu opens on its plain entries.
+	/// intro event and the region map to the town. The home tutorial is marked skipped (the game's
+	/// own save flag) while the intro talks, so the home menu opens on its plain entries. Stops
+	/// earlier where another text is given (the region map for MapTests).
 	/// </summary>
-	internal static GameRun home(GameRun run)
+	internal static GameRun home(GameRun run, string until = "今日の行動")
 	{
 		StartTests.toTitle(run);
 		run.tap(320, 330);
@@ -28,7 +29,7 @@ public class StoryTests
 		for (int i = 0; i < 7; i++) {
 			run.engine.ee.sdao.setTutorialStatusById(i, 1);
 		}
-		run.tapUntil("今日の行動");
+		MapTests.throughIntro(run, until);
 		return run;
 	}
 

@@ -8,8 +8,8 @@ public class TabMenuTests
 	const float MAIN = 64, STATUS = 192, EQUIP = 320, PARAM = 448, OPTION = 576;
 
 	/// <summary>
-	/// Title, a new game in slot 1 (first character, name Taro), its intro, then the home
-	/// tutorial skipped: the home screen with its tabs free.
+	/// Title, a new game in slot 1 (first character, name Taro), its intro and the region map to
+	/// the town, then the home tutorial skipped: the home screen with its tabs free.
 	/// </summary>
 	public static GameRun toHome(GameRun run)
 	{
@@ -26,10 +26,7 @@ public class TabMenuTests
 		run.waitFor("開始");
 		run.tap(230, 880);
 		run.waitFor("ここが闘技場の街か…。");
-		for (int i = 0; i < 20 && !run.shows("スキップする"); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
+		MapTests.throughIntro(run, "スキップする");
 		run.tap(480, 349);
 		run.waitFor("チュートリアルをスキップします。");
 		run.tap(320, 480);
@@ -65,7 +62,7 @@ public class TabMenuTests
 	public void EachTabOpensFromTheHomeScreen()
 	{
 		GameRun run = toHome(new GameRun().boot());
-		Assert.True(run.shows("残り100日"));
+		Assert.True(run.shows("残り 99日"));
 		run.tap(592, 358);
 		run.waitFor("レジェンドとなったキャラクターの一覧です。");
 		run.tap(STATUS, TAB_Y);

@@ -47,11 +47,7 @@ public class TitleTests
 		run.wait(2);
 		run.tap(182, 890);
 		run.waitFor(INTRO);
-		for (int i = 0; i < 10 && !run.shows("今日の行動"); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
-		run.waitFor("今日の行動");
+		MapTests.throughIntro(run, "今日の行動");
 		return run;
 	}
 
