@@ -489,7 +489,14 @@ public class BattleSelectLayer : BaseLayer {
         if (select_window != -1)
         {
             SoundUtil.playSE("enter");
-            enemyCharaData = eventExecute.userData.getCharaDataById(select_window);
+            // In event-battle mode the list returns the event battle ID; its CharaID is the opponent.
+            int charaId = select_window;
+            if (_mode == 7)
+            {
+                eventExecute.userData.loadData("EventBattleData");
+                charaId = eventExecute.userData.getEventBattleDataById(select_window).CharaID;
+            }
+            enemyCharaData = eventExecute.userData.getCharaDataById(charaId);
             // Only the last battle keeps the opponent's stored HP; the damage already dealt is
             // recorded later as MAX_HP - HP.
             if (_mode != 4) // LAST-BATTLE 最強の相手以外はHP全開で
@@ -629,6 +636,8 @@ public class BattleSelectLayer : BaseLayer {
     {
         if (eventMessageLayer.update())
         {
+            // The conversation's end starts the battle; its back button leaves the screen.
+            phase = eventMessageLayer.isBattleStart() ? Phase.BATTLE_START : Phase.END;
             return true;
         }
 

@@ -144,7 +144,7 @@ public class EventMessageLayer : BaseLayer
 
         eventSelectWindow = EventMessageSelectWindow.create(charaData);
         eventSelectWindow.setPosition(0f, 0f, -100f);
-        this.addChild(eventMessageWindow);
+        this.addChild(eventSelectWindow);
 
 
 
@@ -334,6 +334,14 @@ public class EventMessageLayer : BaseLayer
             eventSelectWindow.setPosition(windowPos.x, changedPosY, windowPos.z);
         }
     }
+    /// <summary>
+    /// True when the conversation ran to its end node, false when the back button ended it.
+    /// </summary>
+    public bool isBattleStart()
+    {
+        return nowMdData.IsEnd;
+    }
+
     public void delete()
     {
         if (selectMessage != null)

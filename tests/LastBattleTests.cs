@@ -1,0 +1,76 @@
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+public class LastBattleTests
+{
+	/// <summary>
+	/// Uploads a boss battle record as the result screen does (MBUtil's record, the MB system's upsert).
+	/// </summary>
+	static void uploadBossBattle(EventExcute ee, int recordTypeId, int damege)
+	{
+		BossBattleData data = BossBattleData.create();
+		data.RecordTypeId = recordTypeId;
+		data.Damege = damege;
+		ee.mbSystem.upsert(MBUtil.toMBBossBattleData(data));
+	}
+
+	[Fact]
+	public void TheLastBattleFightsTheBossAtItsHPLessTheRecordedDamageAndUploadsTheBattle()
+	{
+		GameRun run = StoryTests.home(new GameRun().boot());
+		EventExcute ee = run.engine.ee;
+		CharaData strong = ee.createCharaData();
+		strong.ATK = strong.DEF = strong.HIT = 99;
+		strong.MAX_HP = strong.HP = 999;
+		ee.setCharaData(strong);
+		// On the server: the rank 100 boss, a battle, the sum of the battles so far, and one battle
+		// since: the boss has lost the sum and the battle since (300 + 200 of 999 HP).
+		CharaData boss = ee.createCharaData();
+		boss.Name = "Boss";
+		boss.Rank = 100;
+		boss.MAX_HP = 999;
+		boss.FilePath_Chara = "chara_016";
+		NCMB.NCMBObject bossData = MBUtil.toMBCharaData(boss, null);
+		bossData.Add("UserId", "other");
+		bossData.Add("Ver", ComConst.NOW_VERSION);
+		ee.mbSystem.upsert(bossData);
+		uploadBossBattle(ee, 0, 100);
+		// The sum's date is kept to the millisecond: the battle before it is a millisecond older.
+		Thread.Sleep(2);
+		uploadBossBattle(ee, 1, 300);
+		uploadBossBattle(ee, 0, 200);
+		// The home menu lists no last battle, but its menu handles the entry.
+		SelectMessage menu = ee.tabLayer.mainLayer.selectMessages[0];
+		menu.delete();
+		menu.init(new string[] { "ラストバトル" });
+		run.wait(1);
+		run.tapText("ラストバトル");
+		run.waitFor("USER: other", 1000);
+		run.tapText("Boss");
+		run.waitFor("OK");
+		run.tapText("OK");
+		run.waitFor("GUARD");
+		BattleManager battle = (BattleManager)typeof(BattleLayer).GetField("battle_mger", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ee.battleLayer);
+		Assert.Equal(999 - 500, battle.bcdList[1].charaData.HP);
+		Assert.Equal(BattleConst.BATTLE_MAX_SEC_LAST * 60, battle.getBattleMaxTime());
+		for (int i = 0; i < 12000 && !run.shows("勝利！"); i++) {
+			if (i % 30 == 0) {
+				run.tap(i % 60 == 0 ? 90 : 240, 300);
+			} else {
+				run.wait(1);
+			}
+		}
+		run.tap(320, 480);
+		run.waitFor("WIN！");
+		for (int i = 0; i < 40 && run.shows("対戦結果です。"); i++) {
+			run.tap(64, 890);
+			run.wait(30);
+		}
+		// The result screen uploaded the battle: the boss's 499 HP left as its damage.
+		NCMB.NCMBQuery<NCMB.NCMBObject> query = new NCMB.NCMBQuery<NCMB.NCMBObject>("BossBattleData");
+		query.WhereEqualTo("RecordTypeId", 0);
+		query.FindAsync((records, error) => Assert.Equal(new long[] { 100, 200, 499 }, records.Select(record => (long)record["Damege"])));
+	}
+}
