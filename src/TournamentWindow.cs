@@ -901,7 +901,7 @@ public class TournamentWindow : BaseSprite
 					winPer += -20;
 				}
 
-				if (dlv > 15)
+				if (dlv >= 15)
 				{
 					winPer += 10;
 				}
@@ -1675,7 +1675,7 @@ public class TournamentWindow : BaseSprite
 
 		sourceList = resultList;
 		sourceList.Sort((a, b) => b.LV - a.LV);
-		sourceList.Sort((a, b) => b.RANK - a.RANK);
+		sourceList = sourceList.OrderByDescending(a => a.RANK).ToList();
 
 		//主人公挿入
 
