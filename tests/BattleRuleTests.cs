@@ -16,11 +16,6 @@ public class BattleRuleTests
 		return run;
 	}
 
-	static BattleManager battle(GameRun run)
-	{
-		return (BattleManager)typeof(BattleLayer).GetField("battle_mger", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run.engine.ee.battleLayer);
-	}
-
 	/// <summary>
 	/// Equips the items in the save as the equip screen stores them; the player has learned 回し蹴り,
 	/// so that no inspiration turns a punch into it.
@@ -73,7 +68,7 @@ public class BattleRuleTests
 			atk = ee.createCharaData().ATK;
 			equip(ee, "1:1001:-1:-1");
 		});
-		BattleManager b = battle(run);
+		BattleManager b = BattleTests.battle(run);
 		BattleCharaData player = b.bcdList[0];
 		Assert.Equal(atk + 3, player.charaData.ATK);
 		// 先手必勝: for the first 5 s the attacks hit harder, surer and more often critically.
@@ -91,7 +86,7 @@ public class BattleRuleTests
 	[Fact]
 	public void NormalizeOnEitherSideSwitchesOffEveryOtherAbilityButNotInTheLastBattle()
 	{
-		BattleManager mine = battle(battleWith(ee => equip(ee, "1026:1001:-1:-1")));
+		BattleManager mine = BattleTests.battle(battleWith(ee => equip(ee, "1026:1001:-1:-1")));
 		BattleCharaData player = mine.bcdList[0];
 		Assert.True(player.isItemByID(BattleConst.ITEM_NORMALIZE));
 		Assert.False(player.isItemByID(BattleConst.ITEM_SENTE_HISSYOU));
@@ -99,7 +94,7 @@ public class BattleRuleTests
 		Assert.Equal(1, player.getUseItemByID(BattleConst.ITEM_NORMALIZE));
 
 		// The enemy's card is picked from the list as it loads, so its item is set as its battle starts.
-		BattleManager theirs = battle(battleWith(ee => equip(ee, "1001:-1:-1:-1")));
+		BattleManager theirs = BattleTests.battle(battleWith(ee => equip(ee, "1001:-1:-1:-1")));
 		player = theirs.bcdList[0];
 		theirs.bcdList[1].charaData.ITEM_LIST = new List<int> { BattleConst.ITEM_NORMALIZE, -1, -1, -1 };
 		foreach (BattleCharaData bcd in theirs.bcdList) {
@@ -110,7 +105,7 @@ public class BattleRuleTests
 		Assert.False(player.isItemByID(BattleConst.ITEM_SENTE_HISSYOU));
 		Assert.Equal(bySP(player).HIT, player.corData.HIT);
 
-		BattleManager last = battle(battleWith(ee => {
+		BattleManager last = BattleTests.battle(battleWith(ee => {
 			equip(ee, "1026:1001:-1:-1");
 			ee.dao.setEventStatusById(3, 1);
 		}));
@@ -124,7 +119,7 @@ public class BattleRuleTests
 	public void AfterEachActionARepeatedSkillGainsOrLosesCorrectionByTheItemsHeld()
 	{
 		GameRun run = battleWith(ee => equip(ee, "1015:1007:1008:-1"));
-		BattleManager b = battle(run);
+		BattleManager b = BattleTests.battle(run);
 		BattleCharaData player = b.bcdList[0], enemy = b.bcdList[1];
 		Assert.Null(player.getSkillCorDataById(100));
 		// The enemy is stunned so that it cannot act before its turn below.
@@ -159,7 +154,7 @@ public class BattleRuleTests
 	public void TheEnemyGuardsAndSeesThroughFeintsByItsRankTables()
 	{
 		GameRun run = battleWith(ee => equip(ee, "-1:-1:-1:-1"));
-		BattleManager b = battle(run);
+		BattleManager b = BattleTests.battle(run);
 		BattleCharaData enemy = b.bcdList[1];
 		BattleAI.AIParam ai = enemy.battleAI.aiparam;
 		// Rank E with no analysis: guard odds 10, 25, 40, 55, 70 by wind-up, scaled by 0.2; feint insight 35.
@@ -199,7 +194,7 @@ public class BattleRuleTests
 	public void TheEnemyPicksSkillsByTheirHitChanceMoreOftenWithMoreSPAndOnlyItsLastSkillWhenLocked()
 	{
 		GameRun run = battleWith(ee => equip(ee, "-1:-1:-1:-1"));
-		BattleManager b = battle(run);
+		BattleManager b = BattleTests.battle(run);
 		BattleCharaData player = b.bcdList[0], enemy = b.bcdList[1];
 		BattleAI ai = enemy.battleAI;
 		enemy.charaData.SKILL_LIST = new List<int> { 100, 101, 102, -1 };

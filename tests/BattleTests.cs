@@ -12,7 +12,15 @@ public class BattleTests
 	internal static void startSameRank(GameRun run)
 	{
 		run.tap(200, 818);
-		run.waitFor("Lv昇順");
+		startFirstCard(run, "Lv昇順");
+	}
+
+	/// <summary>
+	/// Waits for the opponent list (the text), then starts a battle with its first card.
+	/// </summary>
+	static void startFirstCard(GameRun run, string list)
+	{
+		run.waitFor(list);
 		run.wait(30);
 		run.tap(320, 776);
 		run.waitFor("OK");
@@ -20,7 +28,7 @@ public class BattleTests
 		run.waitFor("GUARD");
 	}
 
-	static BattleManager battle(GameRun run)
+	internal static BattleManager battle(GameRun run)
 	{
 		return (BattleManager)typeof(BattleLayer).GetField("battle_mger", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run.engine.ee.battleLayer);
 	}
@@ -28,7 +36,7 @@ public class BattleTests
 	/// <summary>
 	/// Taps the first two skill icons until the battle ends; returns the shown message.
 	/// </summary>
-	static string fight(GameRun run)
+	internal static string fight(GameRun run)
 	{
 		// The end message shows only for a short while, so it is looked for on every frame.
 		for (int i = 0; i < 12000; i++) {
@@ -262,12 +270,7 @@ public class BattleTests
 		run.tap(320, 480);
 		run.wait(10);
 		run.tapText("チュートリアル");
-		run.waitFor("教官");
-		run.wait(30);
-		run.tap(320, 776);
-		run.waitFor("OK");
-		run.tap(182, 890);
-		run.waitFor("GUARD");
+		startFirstCard(run, "教官");
 		BattleTutorial tutorial = battle(run).battleTutorial;
 		fightTutorial(run, tutorial);
 		Assert.Equal(9, tutorial.phase);
@@ -289,12 +292,7 @@ public class BattleTests
 		StoryTests.reopenHome(run);
 		run.waitFor("Dランク昇格戦");
 		run.tapText("Dランク昇格戦");
-		run.waitFor("Lv昇順");
-		run.wait(30);
-		run.tap(320, 776);
-		run.waitFor("OK");
-		run.tap(182, 890);
-		run.waitFor("GUARD");
+		startFirstCard(run, "Lv昇順");
 		Assert.Equal("勝利！", fight(run));
 		run.tap(320, 480);
 		closeResult(run, "同ランク対戦");

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -52,16 +51,10 @@ public class LastBattleTests
 		run.waitFor("OK");
 		run.tapText("OK");
 		run.waitFor("GUARD");
-		BattleManager battle = (BattleManager)typeof(BattleLayer).GetField("battle_mger", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ee.battleLayer);
+		BattleManager battle = BattleTests.battle(run);
 		Assert.Equal(999 - 500, battle.bcdList[1].charaData.HP);
 		Assert.Equal(BattleConst.BATTLE_MAX_SEC_LAST * 60, battle.getBattleMaxTime());
-		for (int i = 0; i < 12000 && !run.shows("勝利！"); i++) {
-			if (i % 30 == 0) {
-				run.tap(i % 60 == 0 ? 90 : 240, 300);
-			} else {
-				run.wait(1);
-			}
-		}
+		Assert.Equal("勝利！", BattleTests.fight(run));
 		run.tap(320, 480);
 		run.waitFor("WIN！");
 		for (int i = 0; i < 40 && run.shows("対戦結果です。"); i++) {
