@@ -21,14 +21,15 @@ public class MapTests
 	static GameRun regionMap() { return StoryTests.home(new GameRun().boot(), MAP_HELP); }
 
 	/// <summary>
-	/// The region map's dungeon place, to the dungeon on the home tab. The roaming enemy is put
-	/// aside unless kept.
+	/// The region map's dungeon place, to the dungeon on the home tab. The random item is put
+	/// aside, and the roaming enemy too unless kept.
 	/// </summary>
 	static GameRun dungeon(bool keepEnemy = false)
 	{
 		GameRun run = regionMap();
 		travel(run, 2);
 		run.waitFor(DUNGEON_HELP);
+		item(run).isActive = false;
 		if (!keepEnemy) {
 			enemy(run).isActive = false;
 		}
@@ -43,6 +44,21 @@ public class MapTests
 	}
 
 	static QuartMapEventData enemy(GameRun run) { return events(run).First(e => e.EventName == "enemy"); }
+
+	static QuartMapEventData item(GameRun run) { return events(run).First(e => e.EventName == "item"); }
+
+	/// <summary>
+	/// Puts the dungeon's random item (map_000 holds one) below the start, as the item with that
+	/// id, and steps onto it.
+	/// </summary>
+	static void stepOntoItem(GameRun run, int optionID)
+	{
+		QuartMapEventData item = MapTests.item(run);
+		item.optionID = optionID;
+		item.MapPosition = new Vector3(0, 3, 0);
+		item.isActive = true;
+		down(run);
+	}
 
 	static Vector3 player(GameRun run) { return run.engine.ee.tabLayer.quartMapLayer.quartEventExecute.player.MapPosition; }
 
@@ -168,6 +184,37 @@ public class MapTests
 		run.waitFor(DUNGEON_HELP);
 		Assert.Equal("map_001", run.engine.ee.dao.getQuartMapName());
 		Assert.Equal(new Vector3(5, 17, 0), player(run));
+	}
+
+	[Fact]
+	public void AnItemSteppedOnIsPickedUpIntoTheCharactersItemList()
+	{
+		GameRun run = dungeon();
+		stepOntoItem(run, 1);
+		run.waitFor("力の指輪 を手に入れた！");
+		Assert.Contains(1, run.engine.ee.createCharaData().GET_ITEM_LIST);
+		Assert.False(item(run).isActive);
+	}
+
+	/// <summary>
+	/// A treasure (item id 10000, 60 % of random items) is a battle against CharaData 10000; a won
+	/// battle returns to the dungeon where it was.
+	/// </summary>
+	[Fact]
+	public void ATreasureIsABattleAgainstItsGuardianAndAWinReturnsToTheDungeon()
+	{
+		GameRun run = dungeon();
+		stepOntoItem(run, 10000);
+		Assert.Equal("battle_quart", run.engine.ee.dao.getEvent());
+		Assert.Equal(10000, run.engine.ee.dao.getBattleEnemyId());
+		for (int i = 0; i < 400 && !run.shows(DUNGEON_HELP); i++) {
+			run.tap(i % 2 == 0 ? 90 : 240, 300);
+			run.wait(30);
+		}
+		run.waitFor(DUNGEON_HELP);
+		Assert.Equal("map_000", run.engine.ee.dao.getQuartMapName());
+		Assert.Equal(new Vector3(0, 3, 0), player(run));
+		Assert.False(item(run).isActive);
 	}
 
 	[Fact]
