@@ -51,18 +51,6 @@ public class BattleTests
 		return string.Join("\n", run.screen());
 	}
 
-	/// <summary>
-	/// On the result screen: taps until every row is shown, then OK until the home menu shows the text.
-	/// </summary>
-	static void closeResult(GameRun run, string home)
-	{
-		run.waitFor("WIN！");
-		for (int i = 0; i < 20 && !run.shows(home); i++) {
-			run.tap(64, 890);
-			run.wait(30);
-		}
-		run.waitFor(home);
-	}
 
 	[Fact]
 	public void ASameRankBattleFromTheHomeMenuRunsToAWinAndItsRewardIsSaved()
@@ -75,7 +63,8 @@ public class BattleTests
 		startSameRank(run);
 		Assert.Equal("勝利！", fight(run));
 		run.tap(320, 480);
-		closeResult(run, "残り 98日");
+		run.closeResult("WIN！");
+		run.waitFor("残り 98日");
 		GameDataAccess saved = GameDataAccess.create(SaveData.load(ee.saveData.ID));
 		Assert.InRange(saved.getGold(), 1, 999);
 		Assert.Equal(20, saved.createCharaData().RankPoint);
@@ -119,7 +108,8 @@ public class BattleTests
 		startSameRank(a);
 		Assert.Equal("勝利！", fight(a));
 		a.tap(320, 480);
-		closeResult(a, "残り 89日");
+		a.closeResult("WIN！");
+		a.waitFor("残り 89日");
 		string uploaded = ee.dao.getMBCharaId();
 		Assert.NotEqual(string.Empty, uploaded);
 
@@ -276,7 +266,8 @@ public class BattleTests
 		Assert.Equal(9, tutorial.phase);
 		run.tap(320, 480);
 		run.waitFor("チュートリアル完了");
-		closeResult(run, "同ランク対戦");
+		run.closeResult("WIN！");
+		run.waitFor("同ランク対戦");
 		Assert.Equal(1, GameDataAccess.create(SaveData.load(ee.saveData.ID)).getEventStatusById(4));
 	}
 
@@ -295,7 +286,8 @@ public class BattleTests
 		startFirstCard(run, "Lv昇順");
 		Assert.Equal("勝利！", fight(run));
 		run.tap(320, 480);
-		closeResult(run, "同ランク対戦");
+		run.closeResult("WIN！");
+		run.waitFor("同ランク対戦");
 		CharaData saved = GameDataAccess.create(SaveData.load(ee.saveData.ID)).createCharaData();
 		Assert.Equal(1, saved.Rank);
 		Assert.InRange(saved.RankPoint, 0, 99);

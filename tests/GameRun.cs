@@ -69,6 +69,18 @@ public class GameRun
 		return new Vector2(float.Parse(point[0]), float.Parse(point[1]));
 	}
 
+	/// <summary>
+	/// On a battle's result screen: waits for the text, then taps OK until the text is gone.
+	/// </summary>
+	public void closeResult(string text)
+	{
+		waitFor(text);
+		for (int i = 0; i < 40 && shows(text); i++) {
+			tap(64, 890);
+			wait(30);
+		}
+	}
+
 	public void tapText(string text)
 	{
 		Vector2 point = at(text);

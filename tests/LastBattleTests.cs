@@ -56,11 +56,7 @@ public class LastBattleTests
 		Assert.Equal(BattleConst.BATTLE_MAX_SEC_LAST * 60, battle.getBattleMaxTime());
 		Assert.Equal("勝利！", BattleTests.fight(run));
 		run.tap(320, 480);
-		run.waitFor("WIN！");
-		for (int i = 0; i < 40 && run.shows("対戦結果です。"); i++) {
-			run.tap(64, 890);
-			run.wait(30);
-		}
+		run.closeResult("WIN！");
 		// The result screen uploaded the battle: the boss's 499 HP left as its damage.
 		NCMB.NCMBQuery<NCMB.NCMBObject> query = new NCMB.NCMBQuery<NCMB.NCMBObject>("BossBattleData");
 		query.WhereEqualTo("RecordTypeId", 0);

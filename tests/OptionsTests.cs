@@ -85,10 +85,7 @@ public class OptionsTests
 			run.tap(320, 480);
 			run.wait(60);
 		}
-		for (int i = 0; i < 20 && run.shows("対戦結果です"); i++) {
-			run.tap(64, 890);
-			run.wait(30);
-		}
+		run.closeResult("対戦結果です");
 		run.waitFor("EXPアップ");
 		// The home tutorial on the free-rank ticket runs first.
 		for (int i = 0; i < 20 && !run.engine.ee.tabLayer.mainLayer.isTabChangeEnable(); i++) {

@@ -46,18 +46,6 @@ public class TournamentTests
 		run.tap(320, 480);
 	}
 
-	/// <summary>
-	/// Waits for the result screen of a decided match and taps its OK until it is gone.
-	/// </summary>
-	static void leaveResult(GameRun run, string text)
-	{
-		run.waitFor(text);
-		for (int i = 0; i < 20 && run.shows(text); i++) {
-			run.tap(64, 890);
-			run.wait(30);
-		}
-	}
-
 	[Fact]
 	public void ATournamentRoundIsPlayedBestOfThreeToItsResult()
 	{
@@ -67,7 +55,7 @@ public class TournamentTests
 		playMatch(run, "試合へ");
 		playMatch(run, "試合続行");
 		// The two wins end the player's match: its result is stored and the bracket moves on.
-		leaveResult(run, "WIN！");
+		run.closeResult("WIN！");
 		run.waitFor("1回戦 第5試合", 3000);
 		List<int> results = ee.dao.getTournamentResultToList();
 		Assert.Equal(4, results.Count);
@@ -90,7 +78,7 @@ public class TournamentTests
 		run.tapText("大会");
 		playMatch(run, "試合へ");
 		playMatch(run, "試合続行");
-		leaveResult(run, "LOSE...");
+		run.closeResult("LOSE...");
 		// Out after two losses: the computer matches play on (a tap skips each scroll) to the champion.
 		for (int i = 0; i < 300 && !run.shows("大会終了"); i++) {
 			run.tap(320, 600);
