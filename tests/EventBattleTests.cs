@@ -1,12 +1,11 @@
 using System;
-using System.Reflection;
 using Xunit;
 
 public class EventBattleTests
 {
 	/// <summary>
 	/// The home screen with the event battles checked as every battle's result checks them, then
-	/// the home screen's battle list opened in mode 7 the way MainLayer opens it (no menu entry
+	/// the event battle list opened through the home menu's handler for イベント対戦 (no menu entry
 	/// lists it).
 	/// </summary>
 	static GameRun eventList()
@@ -17,12 +16,7 @@ public class EventBattleTests
 		check.init();
 		check.updateEventBattleData(ee.dao.getDate(), ee.createCharaData().Rank);
 		check.delete();
-		MainLayer main = ee.tabLayer.mainLayer;
-		FieldInfo phase = typeof(MainLayer).GetField("phase", BindingFlags.NonPublic | BindingFlags.Instance);
-		phase.SetValue(main, Enum.Parse(phase.FieldType, "BATTLE_SELECT"));
-		BattleSelectLayer layer = (BattleSelectLayer)typeof(MainLayer).GetField("battleSelectLayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-		layer.delete();
-		layer.init(7);
+		LastBattleTests.tapUnlisted(run, "イベント対戦");
 		run.waitFor("伝説の英雄ハオウ");
 		run.wait(10);
 		run.tapText("伝説の英雄ハオウ");

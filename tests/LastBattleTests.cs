@@ -15,6 +15,19 @@ public class LastBattleTests
 		ee.mbSystem.upsert(MBUtil.toMBBossBattleData(data));
 	}
 
+	/// <summary>
+	/// Puts an entry the home menu never lists into it and taps it: the menu's own handler runs
+	/// the entry's mode.
+	/// </summary>
+	internal static void tapUnlisted(GameRun run, string title)
+	{
+		SelectMessage menu = run.engine.ee.tabLayer.mainLayer.selectMessages[0];
+		menu.delete();
+		menu.init(new string[] { title });
+		run.wait(1);
+		run.tapText(title);
+	}
+
 	[Fact]
 	public void TheLastBattleFightsTheBossAtItsHPLessTheRecordedDamageAndUploadsTheBattle()
 	{
@@ -40,12 +53,7 @@ public class LastBattleTests
 		Thread.Sleep(2);
 		uploadBossBattle(ee, 1, 300);
 		uploadBossBattle(ee, 0, 200);
-		// The home menu lists no last battle, but its menu handles the entry.
-		SelectMessage menu = ee.tabLayer.mainLayer.selectMessages[0];
-		menu.delete();
-		menu.init(new string[] { "ラストバトル" });
-		run.wait(1);
-		run.tapText("ラストバトル");
+		tapUnlisted(run, "ラストバトル");
 		run.waitFor("USER: other", 1000);
 		run.tapText("Boss");
 		run.waitFor("OK");
