@@ -421,7 +421,6 @@ public class BattleManager
 		updateDrawAbilitySprite();
 		updateDrawActionBtn();
 		updateDrawTimmerSprite();
-		checkServerErrorOnline();
 		updateAfterOnline();
 		updateAIAfter();
 		updateTimeAfter();

@@ -101,7 +101,6 @@ public class PhotonSystem : Photon.PunBehaviour {
 		// 退室で自分と相手のPhotonGameObjectは消える
 		PhotonNetwork.LeaveRoom();
 		roomStatus = JOIN_ROOM_STATUS.NULL;
-		myPlayer = null;
 		playerCnt = 0;
 	}
 

@@ -72,6 +72,26 @@ public class BattleTests
 		Assert.False(saved.isBattleResultActive());
 	}
 
+	/// <summary>
+	/// The battle's end saves while its event is still set; a game quit there loads to the home
+	/// screen, which shows the kept result and applies it.
+	/// </summary>
+	[Fact]
+	public void ASaveMadeAtABattlesEndLoadsToTheHomeScreenWithItsResult()
+	{
+		GameRun run = TabMenuTests.toHome(new GameRun().boot());
+		CharaData strong = run.engine.ee.createCharaData();
+		strong.ATK = 99;
+		run.engine.ee.setCharaData(strong);
+		startSameRank(run);
+		Assert.Equal("勝利！", fight(run));
+		TitleTests.tapSlot(TitleTests.restart(run), 0);
+		run.tap(182, 890);
+		run.closeResult("WIN！");
+		run.waitFor("今日の行動");
+		Assert.Equal(20, run.engine.ee.createCharaData().RankPoint);
+	}
+
 	[Fact]
 	public void ATapOnASkillIconMakesThePlayerAct()
 	{

@@ -63,7 +63,7 @@ public class MapTests
 	static Vector3 player(GameRun run) { return run.engine.ee.tabLayer.quartMapLayer.quartEventExecute.player.MapPosition; }
 
 	/// <summary>
-	/// Holds a pad button (it fires after 4 frames held) and lets the step play out.
+	/// Holds a pad button (it fires when held more than 4 frames) and lets the step play out.
 	/// </summary>
 	static void press(GameRun run, float x, float y)
 	{
@@ -140,6 +140,24 @@ public class MapTests
 		Assert.False(run.shows(DUNGEON_HELP));
 		Assert.False(run.engine.ee.dao.isQuartUseFlag());
 		Assert.Equal(99, run.engine.ee.dao.getDate());
+	}
+
+	/// <summary>
+	/// The region map saves with its own opening still pending; that save loads to the map.
+	/// </summary>
+	[Fact]
+	public void ASaveMadeOnTheRegionMapLoadsToTheMap()
+	{
+		GameRun run = dungeon();
+		for (int i = 0; i < 5; i++) {
+			down(run);
+		}
+		run.waitFor(MAP_HELP);
+		TitleTests.tapSlot(TitleTests.restart(run), 0);
+		run.tap(182, 890);
+		run.waitFor(MAP_HELP);
+		travel(run, 0);
+		run.waitFor("今日の行動");
 	}
 
 	[Fact]

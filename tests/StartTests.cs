@@ -79,11 +79,12 @@ public class StartTests
 	}
 
 	[Fact]
-	public void CallsBeginningWithAReservedWordAndFloatArgumentsAreRead()
+	public void CallsBeginningWithAReservedWordFloatArgumentsAndAMinusAfterABracketAreRead()
 	{
 		ScriptParse sp = new ScriptParse(EventManager.create(null));
 		ScriptToken call = sp.parseToken("isItemGet(3)").First();
 		Assert.Equal("isItemGet", call.value);
 		Assert.Equal(0.5f, sp.toObjectFromValueAndType("0.5", "float"));
+		Assert.Equal("1", sp.executeRPN(sp.toRPN(sp.parseToken("(3) - 2"))).value);
 	}
 }

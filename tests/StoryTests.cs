@@ -57,14 +57,16 @@ public class StoryTests
 		run.tapText("飲む");
 		run.waitFor("今日の一杯");
 		run.tap(320, 480);
-		run.wait(75);
+		for (int i = 0; i < 60 && !run.screen().Any(line => line.EndsWith(": 3")); i++) {
+			run.wait(1);
+		}
 		run.tap(320, 480);
 		run.waitFor("力がみなぎって");
 		run.tapUntil("今日の行動");
 		Assert.Equal(400, run.engine.em.gold());
-		// The roulette's entry ("1" to "3") in points, spread over seven entries, the first
-		// counting ten a point.
-		Assert.Equal(run.engine.em.getRouletteResult() + 1, ee.dao.getParamUpListById(0) / 10 + Enumerable.Range(1, 6).Sum(ee.dao.getParamUpListById));
+		// The roulette stopped on "3": three points, spread over seven entries, the first counting
+		// ten a point.
+		Assert.Equal(3, ee.dao.getParamUpListById(0) / 10 + Enumerable.Range(1, 6).Sum(ee.dao.getParamUpListById));
 		Assert.Equal("", ee.dao.getEvent());
 		Assert.True(run.shows("酒場"));
 	}

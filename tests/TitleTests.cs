@@ -18,7 +18,19 @@ public class TitleTests
 		return run;
 	}
 
-	static void tapSlot(GameRun run, int slot)
+	/// <summary>
+	/// Starts the game again, as a player does after quitting, to the slot list.
+	/// </summary>
+	internal static GameRun restart(GameRun run)
+	{
+		run.boot();
+		run.waitFor("Tap Start");
+		run.tap(320, 480);
+		run.waitFor("GAME START");
+		return toSlots(run);
+	}
+
+	internal static void tapSlot(GameRun run, int slot)
 	{
 		run.tap(320, 800 - 174 * slot);
 		run.wait(2);
@@ -99,12 +111,7 @@ public class TitleTests
 	[Fact]
 	public void LoadingAUsedSlotRestoresItAndItsIntroDoesNotRunAgain()
 	{
-		GameRun run = newGame(StartTests.toTitle(new GameRun().boot()), 2);
-		run.boot();
-		run.waitFor("Tap Start");
-		run.tap(320, 480);
-		run.waitFor("GAME START");
-		toSlots(run);
+		GameRun run = restart(newGame(StartTests.toTitle(new GameRun().boot()), 2));
 		Assert.True(run.shows("タロウ"));
 		tapSlot(run, 2);
 		Assert.True(run.shows("削除"));

@@ -857,7 +857,8 @@ namespace ScriptParser
             foreach (string tmp in rowList)
             {
                 string str = tmp;
-                // This flag is true at the start and after any operator or bracket. A following
+                // This flag is true at the start and after any operator or bracket but a closing
+                // round bracket, which ends an operand as an identifier does. A following
                 // "+" or "-" is then taken as a sign: it is consumed without a token and saved in
                 // beforeOpeString, to be put in front of the next literal or identifier.
                 bool isIdentiferStartColon = true;
@@ -892,7 +893,7 @@ namespace ScriptParser
                         isIdentiferStartColon = true;
                     }
                     else if (checkToken(ROUND_BLACKET_END_REGEX, "ROUND_BLACKET_END", ref str, ref tokenList)){
-                        isIdentiferStartColon = true;
+                        isIdentiferStartColon = false;
                     }
                     else if (checkToken(CULY_BLACKET_START_REGEX, "CULY_BLACKET_START", ref str, ref tokenList)){
                         isIdentiferStartColon = true;
