@@ -53,7 +53,10 @@ public static class Host
 
 	public static void Type(string text)
 	{
-		UnityEngine.Object.FindObjectOfType<UnityEngine.UI.InputField>().text = text;
+		UnityEngine.UI.InputField field = UnityEngine.Object.FindObjectOfType<UnityEngine.UI.InputField>();
+		if (field != null) {
+			field.text = text;
+		}
 	}
 
 	/// <summary>

@@ -37,14 +37,19 @@ public class SceneEngine : MonoBehaviour
 		new GameObject("UnityAds").AddComponent<UnityAdsScript>();
 		new GameObject("MBSystem").AddComponent<MBSystem>();
 
-		ComPrefab.prefab_GameSprite = createPrefab("prefab_GameSprite", typeof(GameSprite), typeof(SpriteRenderer));
-		ComPrefab.prefab_Label = createPrefab("prefab_Label", typeof(GameLabel), typeof(TextMeshPro));
-		ComPrefab.prefab_Window = createPrefab("prefab_Window", typeof(GameWindow));
-		ComPrefab.prefab_MessageWindow = createPrefab("prefab_MessageWindow", typeof(MessageWindow));
-		ComPrefab.prefab_Effect = createPrefab("prefab_Effect", typeof(GameEffect), typeof(SpriteRenderer), typeof(AudioSource));
-		ComPrefab.prefab_GameBitLabel = createPrefab("prefab_GameBitLabel", typeof(GameBitLabel), typeof(MeshFilter), typeof(MeshRenderer));
-		ComPrefab.prefab_QuartMapChip = createPrefab("prefab_QuartMapChip", typeof(QuartMapChip), typeof(SpriteRenderer));
-		ComPrefab.prefab_PhotonGameObject = createPrefab("prefab_PhotonGameObject", typeof(PhotonView), typeof(PhotonGameObject));
+		// The scene's prefab holder: its fields are set while it is inactive, as a scene loads it;
+		// made active, its Awake hands them to ComPrefab.
+		GameObject holder = new GameObject("ComPrefabDto");
+		holder.SetActive(false);
+		ComPrefabDto prefabs = holder.AddComponent<ComPrefabDto>();
+		prefabs.prefab_GameSprite = createPrefab("prefab_GameSprite", typeof(GameSprite), typeof(SpriteRenderer));
+		prefabs.prefab_Label = createPrefab("prefab_Label", typeof(GameLabel), typeof(TextMeshPro));
+		prefabs.prefab_Window = createPrefab("prefab_Window", typeof(GameWindow));
+		prefabs.prefab_MessageWindow = createPrefab("prefab_MessageWindow", typeof(MessageWindow));
+		prefabs.prefab_Effect = createPrefab("prefab_Effect", typeof(GameEffect), typeof(SpriteRenderer), typeof(AudioSource));
+		prefabs.prefab_GameBitLabel = createPrefab("prefab_GameBitLabel", typeof(GameBitLabel), typeof(MeshFilter), typeof(MeshRenderer));
+		prefabs.prefab_QuartMapChip = createPrefab("prefab_QuartMapChip", typeof(QuartMapChip), typeof(SpriteRenderer));
+		holder.SetActive(true);
 	}
 
 	/// <summary>

@@ -104,11 +104,6 @@ public class OnlineTests : System.IDisposable
 		photonFrame.SetActive(false);
 	}
 
-	static BattleManager battleManager(GameRun run)
-	{
-		return (BattleManager)typeof(BattleLayer).GetField("battle_mger", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(run.engine.ee.battleLayer);
-	}
-
 	[Fact]
 	public void AJoinThatIsNeverAnsweredEndsOnTheErrorScreenAfterThirtySeconds()
 	{
@@ -139,9 +134,9 @@ public class OnlineTests : System.IDisposable
 		readTime = player.readTime;
 		run.wait(590);
 		Assert.Equal(readTime, player.readTime);
-		Assert.True(battleManager(run).isOnline);
+		Assert.True(BattleTests.battle(run).isOnline);
 		run.wait(20);
-		Assert.False(battleManager(run).isOnline);
-		Assert.Equal(1, battleManager(run).onlineEnemyMode);
+		Assert.False(BattleTests.battle(run).isOnline);
+		Assert.Equal(1, BattleTests.battle(run).onlineEnemyMode);
 	}
 }

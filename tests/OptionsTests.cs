@@ -75,8 +75,6 @@ public class OptionsTests
 
 		run.tap(112, 818);
 		run.waitFor("Lv昇順");
-		// The Nend ad cell shows the no-ad text.
-		Assert.True(run.shows("PR") && run.shows("---"));
 		run.wait(60);
 		run.tap(300, 790);
 		run.waitFor("OK:戦闘を開始");

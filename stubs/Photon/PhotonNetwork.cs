@@ -77,7 +77,7 @@ public static class PhotonNetwork
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
 	{
-		GameObject prefab = (GameObject)typeof(ComPrefab).GetField(prefabName).GetValue(null);
+		GameObject prefab = (GameObject)Resources.Load(prefabName);
 		lastUsedViewSubId++;
 		PhotonView view = instantiate(prefab, position, rotation, LOCAL_ACTOR);
 		PhotonView remoteView = instantiate(prefab, position, rotation, REMOTE_ACTOR);
