@@ -298,7 +298,7 @@ public class BattleCalcUtil {
 						damege_sp = (int)(damege_sp * 1.25f);		// 1.25倍になる
 					}
 
-					if(sd.TYPE == 1) {
+					if(sd.TYPE == 1 || !hit) {
 						damege = 0;
 						damege_sp = 0;
 					}
