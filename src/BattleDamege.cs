@@ -158,6 +158,7 @@ public class BattleDamege
 		Vector3 dis = Vector3.zero;
 		label_hp.setVisible (true);
 		label_sp.setVisible (true);
+		label_add.setVisible (true);
 
 		if( target == global::BattleManager.USER_CHARA_PLAYER ) {
 			// Player popups only scatter downward (y from -20 to 0), so they stay near the
