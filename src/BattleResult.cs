@@ -612,10 +612,10 @@ public class BattleResult {
 		int grow_exp = 0;
 		if(diff < 0){
 			grow_exp += diff*25;
-		}else if(grow_exp == 0){
+		}else if(diff == 0){
 			grow_exp += 50;
 		}else{
-			grow_exp += 100*(2^diff);
+			grow_exp += 100*(1 << diff);
 		}
 		//勝敗よる差 勝利の場合は確定
 		exp = rank_exp + grow_exp + enemy_total;
