@@ -276,9 +276,10 @@ public class BattleSpriteManager {
 
 
 			// Set last: for ID 10 the nested createChara calls overwrite spriteData, headPos and
-			// legPos with child data, and this line puts back spriteData for the main sprite.
-			// headPos and legPos keep the shadow's values.
+			// legPos with child data, and these lines put back the values for the main sprite.
 			spriteData = data;
+			headPos = new Vector2( hx , hy );
+			legPos = new Vector2( lx , ly );
 
 			return sprite;
 		}
