@@ -185,14 +185,14 @@ public class BonusParamData
 					}
 
 					if (masterLv >= 45) {
-						if (srcVal >= 2) {
+						if (result >= 2) {
 							result = 3;
-						} else if (srcVal >= 1) {
+						} else if (result >= 1) {
 							result = 2;
 						} else {
 							result = 2;
 						}
-					} else if (masterLv >= 35 && srcVal == 0) {
+					} else if (masterLv >= 35 && result == 0) {
 						result = 1;
 					}
 				} else {
