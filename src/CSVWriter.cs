@@ -57,9 +57,8 @@ public class CSVWriter<T>{
         for (int i = 0; i < this.headers.Count; i++) {
             string headerName = this.headMap[headers[i]];
             PropertyInfo property = target.GetType().GetProperty(headerName);
-            // A skipped property still adds its comma, but a skipped last column leaves the row
-            // one column short.
-            if (property == null) { UnityEngine.Debug.Log("error:" + target.GetType().Name + " : " + headerName); continue; }
+            // A skipped property still adds its comma, so later columns keep their positions.
+            if (property == null) { UnityEngine.Debug.Log("error:" + target.GetType().Name + " : " + headerName); if (i < this.headers.Count - 1) { line += ","; } continue; }
             Type type = property.PropertyType;
             // Throws if a property value is null.
             line += property.GetValue(target,null).ToString();
@@ -99,8 +98,8 @@ public class CSVWriter<T>{
         for (int i = 0; i < (targets.Count); i++) {
             this.writeLine(targets[i]);
         }
-        // Records still buffered below 50 are not flushed here; writeChash must be called before
-        // this, or they are left out of both the file and the hash.
+        // Records still buffered below 50 are flushed here so they are in both the file and the hash.
+        this.writeChash();
         this.writeHeadersKey();
     }
 
