@@ -91,7 +91,7 @@ public class CameraSetting : MonoBehaviour {
             { //横軸を合わせる
                 // A narrower screen gets a viewport 0.84 high with 0.08 bars above and below.
                 this.thisCamera.rect = new Rect(0f, (1.0f - ratioNow_stand) / 2.0f, 1.0f, ratioNow_stand);
-                this.thisCamera.orthographicSize = screenWidth / 2.0f;
+                this.thisCamera.orthographicSize = this.height / 2.0f;
 
             }
             else
@@ -100,7 +100,7 @@ public class CameraSetting : MonoBehaviour {
                 // side bars.
                 ratioNow_stand = 1.0f / ratioNow_stand; // 基準の比率の逆数に修正
                 this.thisCamera.rect = new Rect((1.0f - ratioNow_stand) / 2.0f, 0f, ratioNow_stand, 1.0f);
-                this.thisCamera.orthographicSize = screenHeight / 2.0f;
+                this.thisCamera.orthographicSize = this.height / 2.0f;
             }
         }
     }
