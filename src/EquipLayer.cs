@@ -557,6 +557,7 @@ public class EquipLayer : BaseLayer
                 // selectIndex is updated only after the rebuild, because oldSelectIndex above has
                 // to see the page being left in order to know whether it was the ability page.
                 selectIndex = newSelectIndex;
+                phase = Phase.MAIN;
                 updateDrawIcons();
                 updateIndexLabel();
                 haneSprite.setVisible(false);
