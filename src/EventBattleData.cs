@@ -54,12 +54,12 @@ public class EventBattleData : BaseData
 		return data;
 	}
 	/// <summary>
-	/// Returns -1 for an index at or beyond Count - 1, so the last element is never returned. A
+	/// Returns -1 for an index at or beyond Count. A
 	/// null list throws.
 	/// </summary>
 	public int getEventValue(int index)
 	{
-		if(index >= EventValueList.Count-1){
+		if(index >= EventValueList.Count){
 			return -1;
 		}
 		return this.EventValueList[index];
