@@ -133,6 +133,7 @@ public class GameLabel_old2 : GameBitLabel
 
 		// The text is passed on to the shadow label so both stay identical.
 		m_text = text;
+		m_isMeshUpdate = true;
 		if( shadowLabel != null )
 		{
 			shadowLabel.setText( text );
