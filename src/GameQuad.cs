@@ -82,12 +82,13 @@ public class GameQuad : GameSprite
 	{
 		GameObject obj = UnityEngine.Object.Instantiate(base.gameObject);
 		GameQuad obj_gq = obj.GetComponent<GameQuad>();
-		// The clone shares the mesh, renderer and vertex array with the source, so edits on either
-		// object affect both.
-		obj_gq.m_mesh = this.m_mesh;
+		// The clone gets its own mesh filter, mesh instance, renderer and vertex array, so edits
+		// on one object do not reach the other.
+		obj_gq.m_meshFilter = obj.GetComponent<MeshFilter>();
+		obj_gq.m_mesh = obj_gq.m_meshFilter.mesh;
 		obj_gq.m_material = this.m_material;
-		obj_gq.m_meshRenderer = this.m_meshRenderer;
-		obj_gq.m_localVertices = this.m_localVertices;
+		obj_gq.m_meshRenderer = obj.GetComponent<MeshRenderer>();
+		obj_gq.m_localVertices = (Vector3[])this.m_localVertices.Clone();
 		return obj_gq;
 	}
 
@@ -102,8 +103,7 @@ public class GameQuad : GameSprite
 	public void setVertices(int index, float x, float y, float z)
 	{
 		Vector3[] vs = m_localVertices;
-		// This writes into the shared m_localVertices array, so any clone that shares it sees the
-		// change.
+		// This writes into the m_localVertices array in place.
 		vs[index] = new Vector3(x, y, z);
 		m_localVertices = vs;
 	}
