@@ -212,9 +212,11 @@ public class BaseSprite : MonoBehaviour
 
 	public void transformToLocal()
 	{
-		setPosition (gameObject.transform.position);
+		Quaternion rotation = Quaternion.identity;
+		rotation.eulerAngles = m_offsetRotation;
+		setPosition (Quaternion.Inverse (rotation) * (gameObject.transform.position - m_offsetPosition));
 		setScale ((Vector2)gameObject.transform.localScale);
-		setRotation (gameObject.transform.localRotation.eulerAngles);
+		setRotation (gameObject.transform.localRotation.eulerAngles - m_offsetRotation);
 	}
 
 	public void addChild(BaseSprite obj)
@@ -664,9 +666,8 @@ public class BaseLayer : BaseSprite {
 
 	public static BaseLayer create()
 	{
-		// Created with new and not AddComponent, so it is attached to no GameObject and its Unity
-		// members cannot be used.
-		BaseLayer layer = new BaseLayer ();
+		// Added as a component on a new GameObject, so its Unity members can be used.
+		BaseLayer layer = new GameObject ().AddComponent<BaseLayer> ();
 		layer.setObjectType (layer.GetType ());
 		return layer;
 	}

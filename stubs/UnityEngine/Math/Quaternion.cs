@@ -50,6 +50,9 @@ namespace UnityEngine
 			}
 		}
 
+		// The conjugate: every quaternion here comes from Euler angles and has unit length.
+		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
 			// v + w t + q x t, with t = 2 (q x v)
