@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 
 public class LoadManager : MonoBehaviour {
@@ -44,8 +45,17 @@ public class LoadManager : MonoBehaviour {
 				loadText.text = "Now Downloading...";
 			}
 			GooglePlayDownloader.FetchOBB();
+			StartCoroutine(WaitForOBB(expansionFilePath));
+			return;
 		}
 
+		MoveFirstScene();
+	}
+
+	private IEnumerator WaitForOBB(string expansionFilePath){
+		while (GooglePlayDownloader.GetMainOBBPath(expansionFilePath) == null) {
+			yield return null;
+		}
 		MoveFirstScene();
 	}
 
