@@ -179,7 +179,7 @@ public class MBLoadBossBattleDataLayer : BaseLayer
 		{
 			bossSumData = BossBattleData.create();
 			bossSumData.initSumData();
-			bossSumData.MBUpdateDate = MBUtil.toMBFormatDateTime(System.DateTime.Now);
+			bossSumData.MBUpdateDate = MBUtil.toMBFormatDateTime(System.DateTime.MinValue);
 			eventExecute.userData.BossBattleDataList.Add(bossSumData);
 		}
 
