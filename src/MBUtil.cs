@@ -120,9 +120,9 @@ public class MBUtil {
 	}
 
 	public static string toMBFormatDateTime( DateTime dt ){
-		// No culture is passed, so the current culture's calendar and separators apply when
+		// The invariant culture is passed, so its Gregorian calendar and separators apply when
 		// formatting.
-		return dt.ToString ("yyyy-MM-ddTHH:mm:ss.fffzzz");
+		return dt.ToString ("yyyy-MM-ddTHH:mm:ss.fffzzz", DateTimeFormatInfo.InvariantInfo);
 	}
 
 	public static DateTime toDateTimeMBFormat( string datetime ) {
