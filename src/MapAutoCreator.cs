@@ -99,23 +99,23 @@ public class MapAutoCreator {
 			sa = Mathf.Min (sa, MAX_ROOM);
 			int vSplit = Random.Range (0, sa + 1);
 			int hSplit = hMin + vSplit;
-			rect.outher = new Rect (outher.x, hSplit, outher.width, outher.height-vSplit);
-			parent.outher = new Rect (outher.x, outher.y, outher.width, vSplit);
+			rect.outher = new Rect (outher.x, hSplit, outher.width, outher.y + outher.height - hSplit);
+			parent.outher = new Rect (outher.x, outher.y, outher.width, hSplit - outher.y);
 			dgRectList.Add (rect);
 
 
 		} else {
 			DgRect rect = new DgRect ();
 			Rect outher = parent.outher;
-			int hMin = (int)(outher.y + OUTER_MERGIN * 2 + POS_MERGIN);
-			int hMax = (int)(outher.y + outher.height - OUTER_MERGIN * 2 - POS_MERGIN);
+			int hMin = (int)(outher.x + OUTER_MERGIN * 2 + POS_MERGIN);
+			int hMax = (int)(outher.x + outher.width - OUTER_MERGIN * 2 - POS_MERGIN);
 			int sa = hMax - hMin;
 			sa = Mathf.Min (sa, MAX_ROOM);
 			int vSplit = Random.Range (0, sa + 1);
 			int hSplit = hMin + vSplit;
 
-			rect.outher = new Rect (hSplit, outher.x, outher.width-vSplit, outher.height);
-			parent.outher = new Rect (outher.x, outher.y, vSplit, outher.height);
+			rect.outher = new Rect (hSplit, outher.y, outher.x + outher.width - hSplit, outher.height);
+			parent.outher = new Rect (outher.x, outher.y, hSplit - outher.x, outher.height);
 
 			dgRectList.Add (rect);
 
