@@ -396,6 +396,8 @@ public class MapLayer : BaseLayer
                         // layer is expected to be replaced for the event.
                         return;
                     }
+                    Vector2 movePos = iconSprites[selectMoveMapID].getPosition();
+                    chara.setPosition(movePos.x, movePos.y + 10, -10);
                     phase = Phase.MAIN;
                 }
 
