@@ -649,7 +649,11 @@ public class OnlineLayer : BaseLayer
 			int selectBtn = selectMessage.updateSelectBtn();
 			if (selectBtn == 0) {
 				// 戻る
-				initCharaSelect();
+				if (_mode == 1) {
+					initCharaSelect();
+				} else {
+					onlineEnd();
+				}
 				connectCnt = 0;
 			} else {
 				connectCnt++;
