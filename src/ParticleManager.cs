@@ -99,7 +99,8 @@ public class ParticleManager{
 	public void clear(string name){
 		GameParticle gpt;
 		if(particleMap.TryGetValue(name, out gpt) == true){
-			// This only stops the effect; particles already emitted are not cleared.
+			// This clears particles already emitted and stops the effect.
+			gpt.clear();
 			gpt.stop();
 		}
 	}
