@@ -109,7 +109,10 @@ public class QuartControlWindow : BaseSprite {
 				this.btnCountList[i] += Time.deltaTime;
 				result = i;
 				// Only the first pressed button in list order counts; timers for buttons after it
-				// are left unchanged this frame.
+				// are reset this frame.
+				for(int j=i+1;j<this.btnCountList.Count;j++){
+					this.btnCountList[j] = 0;
+				}
 				break;
 			}else{
 				this.btnCountList[i] = 0;
