@@ -21,11 +21,12 @@ public class QuartMapSprite : BaseSprite {
         // the ids.
         sprite.m_sprites = Resources.LoadAll<Sprite>(filePath);
         sprite.init();
+        sprite.initflag = true;
         return sprite;
 	}
 
     /// <summary>
-    /// create already calls init, yet this flag is not set there, so Start builds the chips a
+    /// create already calls init and sets this flag, so Start does not build the chips a
     /// second time.
     /// </summary>
     private bool initflag;
