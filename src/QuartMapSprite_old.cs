@@ -54,11 +54,11 @@ public class QuartMapSprite_old : GameSprite {
 	}
 
     protected void updateMesh() {
-        // Buffers are sized for every cell of one layer, but the loop fills cells of all layers;
-        // index must stay below TileX*TileY.
-        int vertLen = mapData.TileX * mapData.TileY * 4;
+        // Buffers are sized for every cell of every layer, since the loop fills cells of all layers.
+        int layerCount = mapData.getLayerDataList().Count;
+        int vertLen = mapData.TileX * mapData.TileY * 4 * layerCount;
         int uvLen = vertLen;
-        int triLen = 6 * mapData.TileX * mapData.TileY;
+        int triLen = 6 * mapData.TileX * mapData.TileY * layerCount;
         Vector3[] vertices = new Vector3[vertLen];
         Vector2[] uv = new Vector2[uvLen];
         int[] triangles = new int[triLen];
@@ -90,7 +90,7 @@ public class QuartMapSprite_old : GameSprite {
 
                     // uv計算
 					float uv_x = mapData.TileW * ((int)data % 16);
-					float uv_y = mapData.TileH * ((int)data / 21);
+					float uv_y = mapData.TileH * ((int)data / 16);
                     float uv_w = mapData.TileW;
                     float uv_h = mapData.TileH;
 
