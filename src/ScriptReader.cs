@@ -20,6 +20,8 @@ public class ScriptReader {
     private static Regex FIRST_REGEX = new Regex ("^(\\w|-|\\.)*[\\(\\)\\=\\;, ]", RegexOptions.IgnoreCase);
     private static Regex OPE_REGEX = new Regex ("(==|!=|!|>=|<=|=>|=<|<|>)", RegexOptions.IgnoreCase);
 
+    private ScriptSet rootSet;
+
 
 
     public static ScriptReader create(){
@@ -29,6 +31,8 @@ public class ScriptReader {
     }
 
     public void loadScript(string filePath,Dictionary<string, ScriptSet> scriptSetMap, ScriptSet scSet){
+
+        rootSet = scSet;
 
         // The path must contain '/', since a -1 index makes Substring throw.
         int index = filePath.LastIndexOf ("/");
@@ -276,6 +280,8 @@ public class ScriptReader {
                 // Parent not yet stored leaves scSet null.
                 scSet = null;
             }
+        } else {
+            scSet = rootSet;
         }
 
 
