@@ -49,12 +49,13 @@ public class SpriteAnimeManager {
     }
 
     public void removeAnime(SpriteAnime anime, GameObject parent) {
-		// Destroy runs at end of frame, so the component can still appear in the list rebuilt just
-		// below.
+		// Destroy runs at end of frame, so GetComponents would still return the removed component
+		// and any removed earlier this frame; the list is rebuilt from the tracked list instead.
 		Object.Destroy(anime);
-		var animeAry = parent.GetComponents<SpriteAnime>();
+		var animeAry = this.m_animeList.ToArray();
 		this.m_animeList.Clear();
 		foreach (SpriteAnime a in animeAry) {
+			if (a == anime) continue;
 			this.m_animeList.Add(a);
 		}
     }
