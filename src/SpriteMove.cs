@@ -365,8 +365,8 @@ public class SpriteMove : MonoBehaviour {
 		/// </summary>
 		public void addShake(){
 			int bkFlag = 0;
-			if (time >= maxTime) {
-				bkFlag = (moveShake.bkValue >= 0) ? -1 : 1;
+			if (time + 1 >= maxTime) {
+				bkFlag = (moveShake.bkValue > 0) ? -1 : (moveShake.bkValue < 0) ? 1 : 0;
 			}else if (time == 1) {
 				bkFlag = 1;
 			} else {
