@@ -50,15 +50,17 @@ public class SpriteMoveManager {
 			}
 		}
 		/// <summary>
-		/// Destroy is deferred to frame end, so the destroyed move is still returned by
-		/// GetComponents and stays in the list this frame.
+		/// Destroy is deferred to frame end, so GetComponents would still return the destroyed move
+		/// and any removed earlier this frame; the list is rebuilt from the tracked list instead.
 		/// </summary>
 		public void removeMove(SpriteMove move, GameObject parent) {
 			GameObject.Destroy (move);
-			SpriteMove[] moves = parent.GetComponents<SpriteMove> ();
+			SpriteMove[] moves = m_moveList.ToArray ();
 			m_moveList.Clear ();
 			foreach(SpriteMove m in moves) {
-				m_moveList.Add (m);
+				if (m != move) {
+					m_moveList.Add (m);
+				}
 			}
 		}
 
