@@ -661,7 +661,7 @@ public class WorldLayer : BaseLayer
             {
                 // Same as dstEye.x - srcEye.x + 1, the short way round when the raw step is below
                 // -0.5.
-                x1 = dstEye.x - (-1 - srcEye.x);
+                x1 = 1 + dstEye.x - srcEye.x;
             }
 
 
@@ -672,7 +672,7 @@ public class WorldLayer : BaseLayer
 
             if (dstEye.y - srcEye.y < -0.5f)
             {
-                y1 = dstEye.y - (-1 - srcEye.y);
+                y1 = 1 + dstEye.y - srcEye.y;
             }
 
 
@@ -764,7 +764,7 @@ public class WorldLayer : BaseLayer
 
                 if (dstEye.x - srcEye.x < -0.5f)
                 {
-                    x1 = dstEye.x - (-1 - srcEye.x);
+                    x1 = 1 + dstEye.x - srcEye.x;
                 }
 
 
@@ -775,7 +775,7 @@ public class WorldLayer : BaseLayer
 
                 if (dstEye.y - srcEye.y < -0.5f)
                 {
-                    y1 = dstEye.y - (-1 - srcEye.y);
+                    y1 = 1 + dstEye.y - srcEye.y;
                 }
 
 
