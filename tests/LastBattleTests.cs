@@ -28,8 +28,11 @@ public class LastBattleTests
 		run.tapText(title);
 	}
 
-	[Fact]
-	public void TheLastBattleFightsTheBossAtItsHPLessTheRecordedDamageAndUploadsTheBattle()
+	/// <summary>
+	/// A strong player's home; on the server the rank 100 boss (999 HP) and the given battle
+	/// records; the last battle started against the boss.
+	/// </summary>
+	static GameRun lastBattle(System.Action<EventExcute> records)
 	{
 		GameRun run = StoryTests.home(new GameRun().boot());
 		EventExcute ee = run.engine.ee;
@@ -37,8 +40,6 @@ public class LastBattleTests
 		strong.ATK = strong.DEF = strong.HIT = 99;
 		strong.MAX_HP = strong.HP = 999;
 		ee.setCharaData(strong);
-		// On the server: the rank 100 boss, a battle, the sum of the battles so far, and one battle
-		// since: the boss has lost the sum and the battle since (300 + 200 of 999 HP).
 		CharaData boss = ee.createCharaData();
 		boss.Name = "Boss";
 		boss.Rank = 100;
@@ -48,17 +49,28 @@ public class LastBattleTests
 		bossData.Add("UserId", "other");
 		bossData.Add("Ver", ComConst.NOW_VERSION);
 		ee.mbSystem.upsert(bossData);
-		uploadBossBattle(ee, 0, 100);
-		// The sum's date is kept to the millisecond: the battle before it is a millisecond older.
-		Thread.Sleep(2);
-		uploadBossBattle(ee, 1, 300);
-		uploadBossBattle(ee, 0, 200);
+		records(ee);
 		tapUnlisted(run, "ラストバトル");
 		run.waitFor("USER: other", 1000);
 		run.tapText("Boss");
 		run.waitFor("OK");
 		run.tapText("OK");
 		run.waitFor("GUARD");
+		return run;
+	}
+
+	[Fact]
+	public void TheLastBattleFightsTheBossAtItsHPLessTheRecordedDamageAndUploadsTheBattle()
+	{
+		// A battle, the sum of the battles so far, and one battle since: the boss has lost the sum
+		// and the battle since (300 + 200 of 999 HP).
+		GameRun run = lastBattle(ee => {
+			uploadBossBattle(ee, 0, 100);
+			// The sum's date is kept to the millisecond: the battle before it is a millisecond older.
+			Thread.Sleep(2);
+			uploadBossBattle(ee, 1, 300);
+			uploadBossBattle(ee, 0, 200);
+		});
 		BattleManager battle = BattleTests.battle(run);
 		Assert.Equal(999 - 500, battle.bcdList[1].charaData.HP);
 		Assert.Equal(BattleConst.BATTLE_MAX_SEC_LAST * 60, battle.getBattleMaxTime());
@@ -69,5 +81,15 @@ public class LastBattleTests
 		NCMB.NCMBQuery<NCMB.NCMBObject> query = new NCMB.NCMBQuery<NCMB.NCMBObject>("BossBattleData");
 		query.WhereEqualTo("RecordTypeId", 0);
 		query.FindAsync((records, error) => Assert.Equal(new long[] { 100, 200, 499 }, records.Select(record => (long)record["Damege"])));
+	}
+
+	[Fact]
+	public void WithNoSumOnTheServerTheBossHasLostEveryBattleSoFar()
+	{
+		GameRun run = lastBattle(ee => {
+			uploadBossBattle(ee, 0, 100);
+			uploadBossBattle(ee, 0, 200);
+		});
+		Assert.Equal(999 - 300, BattleTests.battle(run).bcdList[1].charaData.HP);
 	}
 }

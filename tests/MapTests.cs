@@ -73,13 +73,17 @@ public class MapTests
 
 	static void down(GameRun run) { press(run, 320, 246); }
 
+	static T mapField<T>(GameRun run, string name)
+	{
+		return (T)typeof(MapLayer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run.engine.ee.mapLayer);
+	}
+
 	/// <summary>
 	/// Taps the place with that index on the region map, then "移動する".
 	/// </summary>
 	static void travel(GameRun run, int place)
 	{
-		FieldInfo field = typeof(MapLayer).GetField("iconBtns", BindingFlags.NonPublic | BindingFlags.Instance);
-		Vector3 icon = ((List<GameButton>)field.GetValue(run.engine.ee.mapLayer))[place].getPositionWorld();
+		Vector3 icon = mapField<List<GameButton>>(run, "iconBtns")[place].getPositionWorld();
 		run.tap(icon.x + 36, icon.y - 36);
 		run.waitFor("移動する");
 		run.wait(40);
@@ -113,6 +117,9 @@ public class MapTests
 		travel(run, 1);
 		Assert.Equal(99, run.engine.ee.dao.getDate());
 		Assert.Equal(1, run.engine.ee.mapLayer.getPosID());
+		// the player's figure stands on the place moved to
+		Vector2 place = mapField<List<GameSprite>>(run, "iconSprites")[1].getPosition();
+		Assert.Equal(new Vector2(place.x, place.y + 10), mapField<GameSprite>(run, "chara").getPosition());
 		Assert.True(run.shows(MAP_HELP));
 		travel(run, 0);
 		run.waitFor("今日の行動");
@@ -129,6 +136,8 @@ public class MapTests
 		GameRun run = dungeon();
 		Assert.True(run.engine.ee.dao.isQuartUseFlag());
 		Assert.Equal("map_000", run.engine.ee.dao.getQuartMapName());
+		// one chip for each of the floor's 30 cells
+		Assert.Equal(30, Object.FindObjectsOfType<QuartMapChip>().Length);
 		Assert.Equal(new Vector3(1, 2, 0), player(run));
 		down(run);
 		Assert.Equal(new Vector3(0, 3, 0), player(run));

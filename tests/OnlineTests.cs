@@ -66,10 +66,12 @@ public class OnlineTests : System.IDisposable
 		Assert.Equal(PhotonSystem.JOIN_ROOM_STATUS.NULL, run.engine.ee.psys.getRoomStatus());
 	}
 
-	[Fact]
-	public void NormalModeFromTheHomeMenuPlaysAMatchAgainstTheRoomsOpponentAndReturnsHome()
+	/// <summary>
+	/// A new game's home with an online ticket, its online entry: the room list.
+	/// </summary>
+	static GameRun toRoomsFromHome(GameRun run)
 	{
-		GameRun run = TabMenuTests.toHome(new GameRun().boot());
+		TabMenuTests.toHome(run);
 		run.engine.ee.dao.setBattleModeCntById(2, 1);
 		run.tap(192, 48);
 		run.waitFor("ステータス");
@@ -86,6 +88,13 @@ public class OnlineTests : System.IDisposable
 		}
 		run.tap(320, 480);
 		run.waitFor("部屋を選んでください。");
+		return run;
+	}
+
+	[Fact]
+	public void NormalModeFromTheHomeMenuPlaysAMatchAgainstTheRoomsOpponentAndReturnsHome()
+	{
+		GameRun run = toRoomsFromHome(new GameRun().boot());
 		playMatch(run);
 		Assert.True(run.shows("勝利") || run.shows("敗北"));
 		for (int i = 0; i < 40 && !run.shows("今日の行動を選んでください。"); i++) {
@@ -114,6 +123,19 @@ public class OnlineTests : System.IDisposable
 		Assert.True(run.shows("ルームへの入室を試みています。"));
 		run.wait(20);
 		Assert.True(run.shows("画面をタップしてください。"));
+	}
+
+	[Fact]
+	public void InNormalModeBackWhileAJoinIsPendingLeavesTheNetworkAndReturnsHome()
+	{
+		GameRun run = toRoomsFromHome(new GameRun().boot());
+		silenceNetwork();
+		run.tap(320, 810);
+		run.waitFor("ルームへの入室を試みています。");
+		run.tap(64, 890);
+		run.wait(60);
+		Assert.False(run.shows("ルームへの入室を試みています。"));
+		Assert.Null(run.engine.ee.psys);
 	}
 
 	[Fact]

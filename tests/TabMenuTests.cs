@@ -96,6 +96,23 @@ public class TabMenuTests
 	}
 
 	[Fact]
+	public void RemoveAllAfterThePageIsTurnedWithASlotPickedEmptiesThePage()
+	{
+		GameRun run = toHome(new GameRun().boot());
+		run.tap(EQUIP, TAB_Y);
+		run.waitFor("【装備中】スキル１");
+		run.tap(544, 360);
+		run.waitFor("変更");
+		run.tap(560, 244);
+		run.waitFor("【装備中】スキル２");
+		run.tap(40, 244);
+		run.waitFor("【装備中】スキル１");
+		run.tap(80, 565);
+		run.wait(5);
+		Assert.Equal("-1:-1:-1:-1", string.Join(":", savedChara().SKILL_LIST.Take(4)));
+	}
+
+	[Fact]
 	public void ParamUpRaisesAStatSpendsExpAndIsSavedWhenTheTabIsLeft()
 	{
 		GameRun run = toHome(new GameRun().boot());

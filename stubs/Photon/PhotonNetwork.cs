@@ -38,6 +38,8 @@ public static class PhotonNetwork
 
 	public static void Disconnect()
 	{
+		// replies not yet delivered are lost with the connection
+		dispatchList.Clear();
 		leftRoomCleanup();
 		insideLobby = false;
 		dispatchList.Add(() => sendMonoMessage(target => target.OnDisconnectedFromPhoton()));
