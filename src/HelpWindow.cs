@@ -42,14 +42,14 @@ public class HelpWindow : BaseSprite
     this.back.setScale(640f, 60f);
     this.back.setColor(0.0f, 0.0f, 0.0f, 1f);
     this.back.setPosition(0.0f, 0.0f, -10f);
-    this.addChild((BaseSprite) this.back);
+    this.addChild(this.back);
     this.label = GameLabel.create("font/PixelMplus12-Regular", 24, false, "Help");
     this.label.setParentCopyScale(false);
     this.label.setParentCopyColor(false);
     this.label.setAnchor(TextAnchor.UpperLeft);
     this.label.setPosition(4f, -2f, -10f);
     this.label.setColor(ComColor.TEXT_WHITE);
-    this.back.addChild((BaseSprite) this.label);
+    this.back.addChild(this.label);
     // The label field is reused: the "Help" label above stays as a child of back, but only this
     // lower-left text label is kept for setText and setTextColor.
     this.label = GameLabel.create("font/PixelMplus12-Regular", 24, false, string.Empty);
@@ -58,7 +58,7 @@ public class HelpWindow : BaseSprite
     this.label.setAnchor(TextAnchor.LowerLeft);
     this.label.setPosition(4f, -58f, -10f);
     this.label.setColor(ComColor.TEXT_WHITE);
-    this.back.addChild((BaseSprite) this.label);
+    this.back.addChild(this.label);
   }
 
   public new void setText(string text)

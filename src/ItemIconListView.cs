@@ -59,20 +59,20 @@ public class ItemIconListView : BaseSprite
     Camera component = GameObject.Find("Main Camera").GetComponent<Camera>();
     this.back = GameWindow.create(new Vector2(648f, 328f), "system/window_set");
     this.back.setPosition(-4f, 0.0f, 0.0f);
-    this.addChild((BaseSprite) this.back);
+    this.addChild(this.back);
     this.titleLabel = MessageWindow.create(new Vector2(152f, 56f), "system/window_set");
     this.titleLabel.setText("【一覧】");
     this.titleLabel.getLabel().setAnchor(TextAnchor.UpperLeft);
     this.titleLabel.getLabel().setColor(ComColor.TEXT_DEFULT);
     this.titleLabel.getLabel().setShadowColor(ComColor.TEXT_DEFULT_SHADOW);
     this.titleLabel.setPosition(24f, 28f, -50f);
-    this.back.addChild((BaseSprite) this.titleLabel);
+    this.back.addChild(this.titleLabel);
     this.selectIndex = -1;
     this.scrollArea = GameScrollArea.create(component, new Vector2(0.0f, 0.0f));
     this.scrollArea.setColor(0.0f, 0.0f, 0.0f, 0.0f);
     this.scrollArea.setPosition(0.0f, 0.0f, -10f);
     this.scrollArea.setFlickFlag(true);
-    this.addChild((BaseSprite) this.scrollArea);
+    this.addChild(this.scrollArea);
     this.haneSprite = GameSprite.create("system/select_te");
     this.haneSprite.name = "select_te";
     this.haneSprite.addAnime("wait").setAnimeParam(true, 12, "0,1,2,1", new char[1]
@@ -83,7 +83,7 @@ public class ItemIconListView : BaseSprite
     this.haneSprite.setPosition(0.0f, 0.0f, -50f);
     this.haneSprite.setScale(2f, 2f);
     this.haneSprite.setVisible(false);
-    this.scrollArea.addChild((BaseSprite) this.haneSprite);
+    this.scrollArea.addChild(this.haneSprite);
     this.drawItemList.Clear();
     // drawItemList is GET_ITEM_LIST minus items in ITEM_LIST that resolve to item data; only the
     // first match is removed per ITEM_LIST entry, so duplicates keep their other copies.
@@ -121,7 +121,7 @@ public class ItemIconListView : BaseSprite
         itemIconSprite.setPosition(num1, num2, -10f);
         itemIconSprite.name = "ItemIcon_" + (object) index;
         itemIconSprite.setButtonActionType(GameButton.ACTION_TYPE.UP);
-        this.scrollArea.addChild((BaseSprite) itemIconSprite);
+        this.scrollArea.addChild(itemIconSprite);
         this.itemIconList.Add(itemIconSprite);
       }
       num1 += 150f;

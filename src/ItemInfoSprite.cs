@@ -40,10 +40,10 @@ public class ItemInfoSprite : BaseSprite
     this.back.name = "skill_info_back";
     this.back.setScale(1f, 1f);
     this.back.setPosition(0.0f, 0.0f, -10f);
-    this.addChild((BaseSprite) this.back);
+    this.addChild(this.back);
     this.itemIcon = ItemIconSprite.create(this.itemData);
     this.itemIcon.setPosition(10f, -56f, -20f);
-    this.back.addChild((BaseSprite) this.itemIcon);
+    this.back.addChild(this.itemIcon);
     this.itemIcon.drawInitValue();
     this.nameLabelList.Clear();
     float x = 170f;
@@ -59,7 +59,7 @@ public class ItemInfoSprite : BaseSprite
       gameLabel.setShadowColor(ComColor.TEXT_DEFULT_SHADOW);
       gameLabel.setPosition(x, y, -20f);
       gameLabel.setParentCopyColor(false);
-      this.back.addChild((BaseSprite) gameLabel);
+      this.back.addChild(gameLabel);
       this.nameLabelList.Add(gameLabel);
       if (index == 0)
         y -= 10f;

@@ -40,7 +40,7 @@ public class MainTutorial
     // The large negative z places the window in front of the menu layer.
     this.tutorialWindow.setPosition(0.0f, 960f, -9440f);
     this.tutorialWindow.init();
-    this.layer.addChild((BaseSprite) this.tutorialWindow);
+    this.layer.addChild(this.tutorialWindow);
     this.selectMessageRectMap.Clear();
     // Marks the first selectMessages menu button whose text matches each queued phase. Add throws
     // if one label is found twice, such as a phase queued twice.

@@ -89,8 +89,8 @@ public class QuartMapSprite_old : GameSprite {
                     }
 
                     // uv計算
-					float uv_x = mapData.TileW * ((int)data % 16);
-					float uv_y = mapData.TileH * ((int)data / 16);
+					float uv_x = mapData.TileW * (data % 16);
+					float uv_y = mapData.TileH * (data / 16);
                     float uv_w = mapData.TileW;
                     float uv_h = mapData.TileH;
 
