@@ -8,9 +8,9 @@ using System.Collections.Generic;
 /// </summary>
 public class CreditWindow : BaseSprite {
 
-	private const float TYPE_SIZE = 80f;
-	private const float NAME_SIZE = 48f;
-	private const float URL_SIZE = 36f;
+	private const float TYPE_HEIGHT = 80f;
+	private const float NAME_HEIGHT = 48f;
+	private const float URL_HEIGHT = 36f;
 
 	public GameWindow back;
 	public GameSprite maskTop;
@@ -101,15 +101,15 @@ public class CreditWindow : BaseSprite {
 		foreach (CreditData data in creditList) {
 			if (!data.TYPE.Equals(type)) {
 				type = data.TYPE;
-				y -= NAME_SIZE;
+				y -= NAME_HEIGHT;
 				addLabel(type, 32, ComColor.TEXT_WHITE, y);
-				y -= TYPE_SIZE;
+				y -= TYPE_HEIGHT;
 			}
 			addLabel(data.Name, 28, Color.white, y);
-			y -= NAME_SIZE;
+			y -= NAME_HEIGHT;
 			if (data.URL.Length > 0) {
 				addLabel(data.URL, 20, ComColor.TEXT_WHITE, y);
-				y -= URL_SIZE;
+				y -= URL_HEIGHT;
 			}
 		}
 		float height = -y + back.getSize().y / 2;
