@@ -45,7 +45,7 @@ public class LegendButton : BaseSprite
 		back.addChild(label);
 
 		// The touch area covers the whole window background.
-		btn = GameButton.create(cam, new Vector2(back.getSize().x, back.getSize().y));
+		btn = GameButton.create(cam, back.getSize());
 		btn.setPosition(0, 0, -10);
 		btn.setActionType(GameButton.ACTION_TYPE.UP);
 		btn.setNormalColor(ColorUtil.colorRGB255(255, 255, 255, 0));
