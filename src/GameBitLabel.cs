@@ -80,7 +80,7 @@ public class GameBitLabel : GameSprite
 
 		script.m_text = text;
 
-		script.m_spriteType = 1;
+		script.m_spriteType = SPRITE_TYPE.Mash;
 
 		script.setObjectType( script.GetType() );
 

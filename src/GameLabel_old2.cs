@@ -56,7 +56,7 @@ public class GameLabel_old2 : GameBitLabel
 		// No shadow label exists yet, so the anchor is applied to this label only.
 		script.setAnchor( TextAnchor.UpperLeft );
 
-		script.m_spriteType = 1;
+		script.m_spriteType = SPRITE_TYPE.Mash;
 
 		script.setObjectType( script.GetType() );
 

@@ -47,7 +47,7 @@ public class GameQuad : GameSprite
 		GameQuad obj_gq = obj.GetComponent<GameQuad>();
 
 		//オブジェクトのタイプ
-		obj_gq.m_spriteType = 1;
+		obj_gq.m_spriteType = SPRITE_TYPE.Mash;
 
 		//メッシュの取得
 		obj_gq.m_meshFilter = obj.GetComponent<MeshFilter>();
