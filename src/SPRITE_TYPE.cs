@@ -1,6 +1,6 @@
 
 /// <summary>
-/// GameSprite.m_spriteType の値（0 = 通常のスプライト、1 = メッシュ：GameQuad / GameBitLabel）
+/// BaseSprite.m_spriteType の値（0 = 通常のスプライト、1 = メッシュ：GameQuad / GameBitLabel）
 /// </summary>
 public class SPRITE_TYPE
 {
