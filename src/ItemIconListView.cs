@@ -94,12 +94,12 @@ public class ItemIconListView : BaseSprite
     }
     for (int index1 = 0; index1 < this.charaData.ITEM_LIST.Count; ++index1)
     {
-      int online = this.charaData.ITEM_LIST[index1];
-      if (this.userData.getItemDataById(online) != null)
+      int equippedItemId = this.charaData.ITEM_LIST[index1];
+      if (this.userData.getItemDataById(equippedItemId) != null)
       {
         for (int index2 = 0; index2 < this.drawItemList.Count; ++index2)
         {
-          if (this.drawItemList[index2] == online)
+          if (this.drawItemList[index2] == equippedItemId)
           {
             this.drawItemList.RemoveAt(index2);
             break;
@@ -107,10 +107,10 @@ public class ItemIconListView : BaseSprite
         }
       }
     }
-    float num1 = 10f;
-    float num2 = -80f;
+    float x = 10f;
+    float y = -80f;
     this.itemIconList.Clear();
-    // num1 still advances for items past the sixth, so it ends as the full strip width: 10 plus
+    // x still advances for items past the sixth, so it ends as the full strip width: 10 plus
     // 150 per item.
     for (int index = 0; index < this.drawItemList.Count; ++index)
     {
@@ -118,30 +118,29 @@ public class ItemIconListView : BaseSprite
       {
         int drawItem = this.drawItemList[index];
         ItemIconSprite itemIconSprite = ItemIconSprite.create(this.userData.getItemDataById(drawItem));
-        itemIconSprite.setPosition(num1, num2, -10f);
-        itemIconSprite.name = "ItemIcon_" + (object) index;
+        itemIconSprite.setPosition(x, y, -10f);
+        itemIconSprite.name = "ItemIcon_" + index;
         itemIconSprite.setButtonActionType(GameButton.ACTION_TYPE.UP);
         this.scrollArea.addChild(itemIconSprite);
         this.itemIconList.Add(itemIconSprite);
       }
-      num1 += 150f;
+      x += 150f;
     }
-    float num3 = num1;
     // Scroll range is strip width minus the 640 view, floored at 0. Example: 8 items give 1210, so
     // scrolling reaches -570.
-    float num5 = num3 - 640f;
-    if (num5 < 0.0f)
-      num5 = 0.0f;
-    this.scrollArea.setSize(num3, this.back.getSize().y);
-    this.scrollArea.setMinScroll(new Vector2(-num5, 0.0f));
+    float maxScroll = x - 640f;
+    if (maxScroll < 0.0f)
+      maxScroll = 0.0f;
+    this.scrollArea.setSize(x, this.back.getSize().y);
+    this.scrollArea.setMinScroll(new Vector2(-maxScroll, 0.0f));
   }
 
   public void updateScroll()
   {
     // Turns the scroll offset into the first visible item index. Example: x of -320 gives index 2,
     // so icons sit from 310 on and show items 2 to 7.
-    float num1 = Mathf.Abs(this.scrollArea.getScroll().x);
-    this.nowScrollIndex = (int) num1 / 150;
+    float scrollX = Mathf.Abs(this.scrollArea.getScroll().x);
+    this.nowScrollIndex = (int) scrollX / 150;
     // Sprites are rebound only when the index changes; sort sets oldScrollIndex to -1 so this
     // always runs after a sort.
     if (this.oldScrollIndex != this.nowScrollIndex)
@@ -233,19 +232,19 @@ public class ItemIconListView : BaseSprite
         int getItem2 = this.charaData.GET_ITEM_LIST[index2];
         ItemData itemDataById1 = this.userData.getItemDataById(getItem1);
         ItemData itemDataById2 = this.userData.getItemDataById(getItem2);
-        bool flag = false;
+        bool swap = false;
         if (this.sortIndex == 1)
         {
           // Icons at or above sortFirstIconNum come first by offset from it; lower ones get 1000
           // added so they follow, ordered by icon. Ties fall back to item ID.
-          int num1 = this.sortFirstIconNum <= itemDataById1.Icon ? itemDataById1.Icon - this.sortFirstIconNum : 1000 + itemDataById1.Icon;
-          int num2 = this.sortFirstIconNum <= itemDataById2.Icon ? itemDataById2.Icon - this.sortFirstIconNum : 1000 + itemDataById2.Icon;
-          if (num1 > num2)
-            flag = true;
-          else if (num1 == num2 && itemDataById1.ID > itemDataById2.ID)
-            flag = true;
+          int sortKey1 = this.sortFirstIconNum <= itemDataById1.Icon ? itemDataById1.Icon - this.sortFirstIconNum : 1000 + itemDataById1.Icon;
+          int sortKey2 = this.sortFirstIconNum <= itemDataById2.Icon ? itemDataById2.Icon - this.sortFirstIconNum : 1000 + itemDataById2.Icon;
+          if (sortKey1 > sortKey2)
+            swap = true;
+          else if (sortKey1 == sortKey2 && itemDataById1.ID > itemDataById2.ID)
+            swap = true;
         }
-        if (flag)
+        if (swap)
         {
           this.charaData.GET_ITEM_LIST[index2 - 1] = getItem2;
           this.charaData.GET_ITEM_LIST[index2] = getItem1;
@@ -262,12 +261,12 @@ public class ItemIconListView : BaseSprite
     }
     for (int index1 = 0; index1 < this.charaData.ITEM_LIST.Count; ++index1)
     {
-      int online = this.charaData.ITEM_LIST[index1];
-      if (this.userData.getItemDataById(online) != null)
+      int equippedItemId = this.charaData.ITEM_LIST[index1];
+      if (this.userData.getItemDataById(equippedItemId) != null)
       {
         for (int index2 = 0; index2 < this.drawItemList.Count; ++index2)
         {
-          if (this.drawItemList[index2] == online)
+          if (this.drawItemList[index2] == equippedItemId)
           {
             this.drawItemList.RemoveAt(index2);
             break;
@@ -302,31 +301,31 @@ public class ItemIconListView : BaseSprite
   /// </summary>
   private int getNextIconNumber(int nowIcon)
   {
-    int num1 = 0;
+    int maxIcon = 0;
     HashSet<int> iconNumbers = new HashSet<int>();
     foreach (int getItem in this.charaData.GET_ITEM_LIST)
     {
       if (getItem >= 0)
       {
         ItemData itemDataById = this.userData.getItemDataById(getItem);
-        if (num1 < itemDataById.Icon)
-          num1 = itemDataById.Icon;
+        if (maxIcon < itemDataById.Icon)
+          maxIcon = itemDataById.Icon;
         if (itemDataById.Icon >= 0)
           iconNumbers.Add(itemDataById.Icon);
       }
     }
     if (iconNumbers.Count < 1)
       return 0;
-    int num2 = nowIcon + 1;
-    while (!iconNumbers.Contains(num2))
+    int nextIcon = nowIcon + 1;
+    while (!iconNumbers.Contains(nextIcon))
     {
-      ++num2;
+      ++nextIcon;
       // The wrap keeps the search inside the known icon range, and iconNumbers is non-empty here,
       // so the loop ends.
-      if (num1 < num2)
-        num2 = 0;
+      if (maxIcon < nextIcon)
+        nextIcon = 0;
     }
-    return num2;
+    return nextIcon;
   }
 
   public void delete()

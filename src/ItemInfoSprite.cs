@@ -123,8 +123,7 @@ public class ItemInfoSprite : BaseSprite
   {
     // Positive values get "+", negative values keep their own sign, and zero prints "-". Example:
     // ("ATK", 5) gives "ATK +5".
-    string str1 = val != 0 ? (val >= 0 ? "+" : string.Empty) : string.Empty;
-    string str2 = string.Format("{0, -4}", (object) paramName) + (val != 0 ? string.Format("{0}", (object) (str1 + (object) val)) : string.Format("{0}", (object) "-"));
-    return str2;
+    string sign = val != 0 ? (val >= 0 ? "+" : string.Empty) : string.Empty;
+    return string.Format("{0, -4}", paramName) + (val != 0 ? string.Format("{0}", sign + val) : string.Format("{0}", "-"));
   }
 }
