@@ -179,21 +179,21 @@ public class TournamentMatchWindow : BaseSprite
 	/// </summary>
 	public bool update()
 	{
-		bool flag = false;
+		bool finished = false;
 		while (phase < startPhase)
 		{
 			time = 999f;
-			flag = drawupdate(ref phase, ref time);
-			if (flag)
+			finished = drawupdate(ref phase, ref time);
+			if (finished)
 			{
 				break;
 			}
 		}
-		if (!flag)
+		if (!finished)
 		{
-			flag = drawupdate(ref phase, ref time);
+			finished = drawupdate(ref phase, ref time);
 		}
-		return flag;
+		return finished;
 	}
 
 	/// <summary>
@@ -228,12 +228,12 @@ public class TournamentMatchWindow : BaseSprite
 				time += Time.deltaTime;
 				// Slide progress: at time 0.15 the fighters have moved 300 of their 600 units
 				// inward.
-				float num = time / 0.3f;
-				Vector3 a = new Vector3(600f, 0f, 0f);
-				Vector3 a2 = a * num;
+				float slideProgress = time / 0.3f;
+				Vector3 slideDistance = new Vector3(600f, 0f, 0f);
+				Vector3 slideOffset = slideDistance * slideProgress;
 				if (time >= 0.3f)
 				{
-					a2 = a;
+					slideOffset = slideDistance;
 					namelabels[0].setVisible(true);
 					namelabels[1].setVisible(true);
 					if (isPlayer)
@@ -246,7 +246,7 @@ public class TournamentMatchWindow : BaseSprite
 				// and hide the names again.
 				if (time >= 1.5f || (time >= 0.3f && isPlayer))
 				{
-					a2 = a;
+					slideOffset = slideDistance;
 					time = 0f;
 					if (isPlayer)
 					{
@@ -260,8 +260,8 @@ public class TournamentMatchWindow : BaseSprite
 					}
 					phase++;
 				}
-				leftBaseSpriteList[0].setPosition(-300f + a2.x, -300f + a2.y, -20f + a2.z);
-				rightBaseSpriteList[0].setPosition((float)back.getSize().x + 300f - a2.x, -300f + a2.y, -20f + a2.z);
+				leftBaseSpriteList[0].setPosition(-300f + slideOffset.x, -300f + slideOffset.y, -20f + slideOffset.z);
+				rightBaseSpriteList[0].setPosition(back.getSize().x + 300f - slideOffset.x, -300f + slideOffset.y, -20f + slideOffset.z);
 				shadowUpdate(leftBaseSpriteList);
 				shadowUpdate(rightBaseSpriteList);
 			}
@@ -300,89 +300,89 @@ public class TournamentMatchWindow : BaseSprite
 				{
 					time += Time.deltaTime;
 					// The 300-unit dash completes in 0.1 s, then holds until 0.5 s.
-					float num2 = time / 0.1f;
-					Vector3 a3 = new Vector3(300f, 0f, 0f);
-					Vector3 a4 = a3 * num2;
+					float dashProgress = time / 0.1f;
+					Vector3 dashDistance = new Vector3(300f, 0f, 0f);
+					Vector3 dashOffset = dashDistance * dashProgress;
 					if (time >= 0.1f)
 					{
-						a4 = a3;
+						dashOffset = dashDistance;
 					}
 					if (time >= 0.5f)
 					{
-						a4 = a3;
+						dashOffset = dashDistance;
 						time = 0f;
 						shadowVisible(leftBaseSpriteList, false);
 						shadowVisible(rightBaseSpriteList, false);
 						phase++;
 					}
-					leftBaseSpriteList[0].setPosition(300f + a4.x, -300f + a4.y, -20f + a4.z);
-					rightBaseSpriteList[0].setPosition((float)back.getSize().x - 300f - a4.x, -300f + a4.y, -20f + a4.z);
+					leftBaseSpriteList[0].setPosition(300f + dashOffset.x, -300f + dashOffset.y, -20f + dashOffset.z);
+					rightBaseSpriteList[0].setPosition(back.getSize().x - 300f - dashOffset.x, -300f + dashOffset.y, -20f + dashOffset.z);
 					shadowUpdate(leftBaseSpriteList);
 					shadowUpdate(rightBaseSpriteList);
 				}
 				else if (phase == 5)
 				{
 					time += Time.deltaTime;
-					float num3 = time / 0.5f;
-					Color color = new Color(1f, 1f, 1f, 1f);
-					Color color2 = new Color(1f, 0f, 0f, 0f);
+					float fadeProgress = time / 0.5f;
+					Color startColor = new Color(1f, 1f, 1f, 1f);
+					Color endColor = new Color(1f, 0f, 0f, 0f);
 					// Fades white to (1,0,0,0): red with zero alpha, so the loser turns red while
 					// vanishing over 0.5 s.
-					Color color3 = color2 - color;
-					Color a5 = color3 * num3;
+					Color colorDelta = endColor - startColor;
+					Color colorOffset = colorDelta * fadeProgress;
 					if (time >= 0.5f)
 					{
-						a5 = color3;
+						colorOffset = colorDelta;
 					}
 					if (time >= 0.5f)
 					{
-						a5 = color3;
+						colorOffset = colorDelta;
 						time = 0f;
 						phase++;
 					}
 					// Colours the loser: the left fighter when winIndex is 1, the right when 0.
 					if (winIndex != 0)
 					{
-						leftBaseSpriteList[0].getChildList()[0].setColor(color + a5);
+						leftBaseSpriteList[0].getChildList()[0].setColor(startColor + colorOffset);
 					}
 					else
 					{
-						rightBaseSpriteList[0].getChildList()[0].setColor(color + a5);
+						rightBaseSpriteList[0].getChildList()[0].setColor(startColor + colorOffset);
 					}
 				}
 				else if (phase == 6)
 				{
 					time += Time.deltaTime;
-					float num4 = time / 0.8f;
-					float num5 = 0f;
+					float moveProgress = time / 0.8f;
+					float innerOffset = 0f;
 					if (winIndex == 0)
 					{
-						Vector3 vector = leftBaseSpriteList[0].getChildList()[0].getPositionVector3();
+						Vector3 innerPosition = leftBaseSpriteList[0].getChildList()[0].getPositionVector3();
 						// Uses the inner sprite's x offset so the winner ends centred regardless
 						// of its width.
-						num5 = 0f - vector.x;
+						innerOffset = 0f - innerPosition.x;
 					}
 					else
 					{
-						Vector3 vector2 = rightBaseSpriteList[0].getChildList()[0].getPositionVector3();
-						num5 = vector2.x;
+						Vector3 innerPosition = rightBaseSpriteList[0].getChildList()[0].getPositionVector3();
+						innerOffset = innerPosition.x;
 					}
-					Vector3 a6 = new Vector3(-280f + num5, 0f, 0f);
-					Vector3 a7 = a6 * num4;
+					Vector3 moveDistance = new Vector3(-280f + innerOffset, 0f, 0f);
+					Vector3 moveOffset = moveDistance * moveProgress;
 					if (time >= 0.8f)
 					{
-						a7 = a6;
+						moveOffset = moveDistance;
 						// The name is read from the label so it matches what was shown earlier.
 						center.setText("勝者 " + namelabels[winIndex].getText());
 					}
 					if (time >= 2f)
 					{
-						a7 = a6;
+						moveOffset = moveDistance;
 						time = 0f;
 						phase++;
 					}
-					leftBaseSpriteList[0].setPosition(600f + a7.x, -300f + a7.y, -20f + a7.z);
-					rightBaseSpriteList[0].setPosition((float)back.getSize().x - 600f - a7.x, -300f + a7.y, -20f + a7.z);
+					leftBaseSpriteList[0].setPosition(600f + moveOffset.x, -300f + moveOffset.y, -20f + moveOffset.z);
+					rightBaseSpriteList[0].setPosition(back.getSize().x - 600f - moveOffset.x, -300f + moveOffset.y, -20f + moveOffset.z);
 					shadowUpdate(leftBaseSpriteList);
 					shadowUpdate(rightBaseSpriteList);
 				}
@@ -394,83 +394,83 @@ public class TournamentMatchWindow : BaseSprite
 			else if (phase == 3)
 			{
 				time += Time.deltaTime;
-				float num6 = time / 0.1f;
-				Vector3 a8 = new Vector3(300f, 0f, 0f);
-				Vector3 a9 = a8 * num6;
+				float dashProgress = time / 0.1f;
+				Vector3 dashDistance = new Vector3(300f, 0f, 0f);
+				Vector3 dashOffset = dashDistance * dashProgress;
 				if (time >= 0.1f)
 				{
-					a9 = a8;
+					dashOffset = dashDistance;
 				}
 				if (time >= 0.5f)
 				{
-					a9 = a8;
+					dashOffset = dashDistance;
 					time = 0f;
 					shadowVisible(leftBaseSpriteList, false);
 					shadowVisible(rightBaseSpriteList, false);
 					phase++;
 				}
-				leftBaseSpriteList[0].setPosition(300f + a9.x, -300f + a9.y, -20f + a9.z);
-				rightBaseSpriteList[0].setPosition((float)back.getSize().x - 300f - a9.x, -300f + a9.y, -20f + a9.z);
+				leftBaseSpriteList[0].setPosition(300f + dashOffset.x, -300f + dashOffset.y, -20f + dashOffset.z);
+				rightBaseSpriteList[0].setPosition(back.getSize().x - 300f - dashOffset.x, -300f + dashOffset.y, -20f + dashOffset.z);
 				shadowUpdate(leftBaseSpriteList);
 				shadowUpdate(rightBaseSpriteList);
 			}
 			else if (phase == 4)
 			{
 				time += Time.deltaTime;
-				float num7 = time / 0.5f;
-				Color color4 = new Color(1f, 1f, 1f, 1f);
-				Color color5 = new Color(1f, 0f, 0f, 0f);
-				Color color6 = color5 - color4;
-				Color a10 = color6 * num7;
+				float fadeProgress = time / 0.5f;
+				Color startColor = new Color(1f, 1f, 1f, 1f);
+				Color endColor = new Color(1f, 0f, 0f, 0f);
+				Color colorDelta = endColor - startColor;
+				Color colorOffset = colorDelta * fadeProgress;
 				if (time >= 0.5f)
 				{
-					a10 = color6;
+					colorOffset = colorDelta;
 				}
 				if (time >= 0.5f)
 				{
-					a10 = color6;
+					colorOffset = colorDelta;
 					time = 0f;
 					phase++;
 				}
 				if (winIndex != 0)
 				{
-					leftBaseSpriteList[0].getChildList()[0].setColor(color4 + a10);
+					leftBaseSpriteList[0].getChildList()[0].setColor(startColor + colorOffset);
 				}
 				else
 				{
-					rightBaseSpriteList[0].getChildList()[0].setColor(color4 + a10);
+					rightBaseSpriteList[0].getChildList()[0].setColor(startColor + colorOffset);
 				}
 			}
 			else if (phase == 5)
 			{
 				time += Time.deltaTime;
-				float num8 = time / 0.8f;
-				float num9 = 0f;
+				float moveProgress = time / 0.8f;
+				float innerOffset = 0f;
 				if (winIndex == 0)
 				{
-					Vector3 vector3 = leftBaseSpriteList[0].getChildList()[0].getPositionVector3();
-					num9 = 0f - vector3.x;
+					Vector3 innerPosition = leftBaseSpriteList[0].getChildList()[0].getPositionVector3();
+					innerOffset = 0f - innerPosition.x;
 				}
 				else
 				{
-					Vector3 vector4 = rightBaseSpriteList[0].getChildList()[0].getPositionVector3();
-					num9 = vector4.x;
+					Vector3 innerPosition = rightBaseSpriteList[0].getChildList()[0].getPositionVector3();
+					innerOffset = innerPosition.x;
 				}
-				Vector3 a11 = new Vector3(-280f + num9, 0f, 0f);
-				Vector3 a12 = a11 * num8;
+				Vector3 moveDistance = new Vector3(-280f + innerOffset, 0f, 0f);
+				Vector3 moveOffset = moveDistance * moveProgress;
 				if (time >= 0.8f)
 				{
-					a12 = a11;
+					moveOffset = moveDistance;
 					center.setText("勝者 " + namelabels[winIndex].getText());
 				}
 				if (time >= 1.5f)
 				{
-					a12 = a11;
+					moveOffset = moveDistance;
 					time = 0f;
 					phase++;
 				}
-				leftBaseSpriteList[0].setPosition(600f + a12.x, -300f + a12.y, -20f + a12.z);
-				rightBaseSpriteList[0].setPosition((float)back.getSize().x - 600f - a12.x, -300f + a12.y, -20f + a12.z);
+				leftBaseSpriteList[0].setPosition(600f + moveOffset.x, -300f + moveOffset.y, -20f + moveOffset.z);
+				rightBaseSpriteList[0].setPosition(back.getSize().x - 600f - moveOffset.x, -300f + moveOffset.y, -20f + moveOffset.z);
 				shadowUpdate(leftBaseSpriteList);
 				shadowUpdate(rightBaseSpriteList);
 			}
@@ -577,28 +577,28 @@ public class TournamentMatchWindow : BaseSprite
 		SpriteData spriteDataByName = userData.getSpriteDataByName(spriteName);
 		GameSprite gameSprite = GameSprite.create("chara/" + spriteDataByName.FileName);
 		// Sprites with ID 100 or more are drawn at half scale instead of three quarters.
-		float num = 0.75f;
+		float scale = 0.75f;
 		if (spriteDataByName.ID >= 100)
 		{
-			num = 0.5f;
+			scale = 0.5f;
 		}
-		float num2 = (float)spriteDataByName.SizeW * (float)spriteDataByName.ScaleX * num;
-		float num3 = (float)spriteDataByName.SizeH * (float)spriteDataByName.ScaleY * num;
+		float width = (float)spriteDataByName.SizeW * spriteDataByName.ScaleX * scale;
+		float height = (float)spriteDataByName.SizeH * spriteDataByName.ScaleY * scale;
 		// index -1 centres the sprite horizontally; 0 and 1 offset it by half its width toward the
 		// centre line.
 		if (index == -1)
 		{
-			gameSprite.setPosition(0f, num3 / 2f, -20f);
+			gameSprite.setPosition(0f, height / 2f, -20f);
 		}
 		else if (index == 0)
 		{
-			gameSprite.setPosition((0f - num2) / 2f, num3 / 2f, -20f);
+			gameSprite.setPosition((0f - width) / 2f, height / 2f, -20f);
 		}
 		else
 		{
-			gameSprite.setPosition(num2 / 2f, num3 / 2f, -20f);
+			gameSprite.setPosition(width / 2f, height / 2f, -20f);
 		}
-		gameSprite.setScale((float)spriteDataByName.ScaleX * num, (float)spriteDataByName.ScaleY * num);
+		gameSprite.setScale(spriteDataByName.ScaleX * scale, spriteDataByName.ScaleY * scale);
 		gameSprite.setColor(1f, 1f, 1f, 1f);
 		gameSprite.addAnime("nomove").setAnimeParam(true, 1, "0", new char[] { ':' });
 		gameSprite.addAnime("wait").setAnimeParam(true, spriteDataByName.PutternTime, spriteDataByName.Puttern, new char[] { ':' });

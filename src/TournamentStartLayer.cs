@@ -128,10 +128,10 @@ public class TournamentStartLayer : BaseLayer
 			SoundUtil.updateLoopBGM();
 			isInitBGMEnd = true;
 		}
-		float num = time * 1f / 2f;
-		num = ((!(num > 1f)) ? num : 1f);
-		spriteMap["tournament_back"].setColor(num, num, num, 1f);
-		spriteMap["tournament_front"].setColor(num, num, num, 1f);
+		float brightness = time * 1f / 2f;
+		brightness = ((!(brightness > 1f)) ? brightness : 1f);
+		spriteMap["tournament_back"].setColor(brightness, brightness, brightness, 1f);
+		spriteMap["tournament_front"].setColor(brightness, brightness, brightness, 1f);
 		if (time >= 2f)
 		{
 			time = 0f;
@@ -148,17 +148,17 @@ public class TournamentStartLayer : BaseLayer
 			isInitBGMEnd = true;
 		}
 		// Scale falls 30 over 38 s (32 to 2), clamped at 2.
-		float num = time * 30f / 38f;
-		num = 32f - num;
-		num = ((!(num < 2f)) ? num : 2f);
+		float scale = time * 30f / 38f;
+		scale = 32f - scale;
+		scale = ((!(scale < 2f)) ? scale : 2f);
 		// Computed but not applied.
 		float num2 = time * 70f / 38f;
 		num2 = 240f + num2;
 		num2 = ((!(num2 > 310f)) ? num2 : 310f);
-		spriteMap["tournament_back"].setScale(num, num);
+		spriteMap["tournament_back"].setScale(scale, scale);
 		// Position tracks the scale so the same point stays in view: at scale 2 this is (-260,
 		// 960).
-		spriteMap["tournament_back"].setPosition(320f - 290f * num, 480f + 240f * num, 0f);
+		spriteMap["tournament_back"].setPosition(320f - 290f * scale, 480f + 240f * scale, 0f);
 		spriteMap["tournament_front"].setPosition(250f * spriteMap["tournament_back"].getScaleX(), -212f * spriteMap["tournament_back"].getScaleY(), -1f);
 		// Also waits for the intro music to end, so the zoom may hold at scale 2 past 38 s.
 		if (time >= 38f && isInitBGMEnd)
@@ -177,11 +177,11 @@ public class TournamentStartLayer : BaseLayer
 			SoundUtil.updateLoopBGM();
 			isInitBGMEnd = true;
 		}
-		float num = time * 0.5f / 4f;
-		num = 1f - num;
-		num = ((!(num < 0.5f)) ? num : 0.5f);
-		spriteMap["tournament_back"].setColor(num, num, num, 1f);
-		spriteMap["tournament_front"].setColor(num, num, num, 1f);
+		float brightness = time * 0.5f / 4f;
+		brightness = 1f - brightness;
+		brightness = ((!(brightness < 0.5f)) ? brightness : 0.5f);
+		spriteMap["tournament_back"].setColor(brightness, brightness, brightness, 1f);
+		spriteMap["tournament_front"].setColor(brightness, brightness, brightness, 1f);
 		if (time >= 4f && isInitBGMEnd)
 		{
 			time = 0f;
@@ -201,9 +201,9 @@ public class TournamentStartLayer : BaseLayer
 	/// </summary>
 	public void fixScale()
 	{
-		float num = 2f;
-		spriteMap["tournament_back"].setScale(num, num);
-		spriteMap["tournament_back"].setPosition(320f - 290f * num, 480f + 240f * num, 0f);
+		float scale = 2f;
+		spriteMap["tournament_back"].setScale(scale, scale);
+		spriteMap["tournament_back"].setPosition(320f - 290f * scale, 480f + 240f * scale, 0f);
 		spriteMap["tournament_front"].setPosition(250f * spriteMap["tournament_back"].getScaleX(), -212f * spriteMap["tournament_back"].getScaleY(), -1f);
 	}
 
