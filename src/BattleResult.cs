@@ -655,9 +655,9 @@ public class BattleResult {
 			base_gold = 80;
 		}
 		// Each recorded clear adds 1 to the base gold.
-		int num = eventExecute.sdao.getClearCnt();
+		int clearCount = eventExecute.sdao.getClearCnt();
 
-		base_gold += num;
+		base_gold += clearCount;
 
 		//90%~110%の報酬を与える
 		gold = (int) (base_gold*UnityEngine.Random.Range(90,111));
@@ -679,7 +679,7 @@ public class BattleResult {
 			return;
 		}
 		//入手スキル抽選数
-		int num = 3;
+		int maxDraws = 3;
 		//ユーザーデータから全回を取り除いた配列を抽選対象とする
 		List<int> scoup_list = new List<int>();
 		// Candidates have a nonzero RARE, are flagged IsResultGet, and are not already owned.
@@ -703,16 +703,16 @@ public class BattleResult {
 		List<int> random_list = new List<int>();
 		// The loop is bounded by the candidate count, so it always ends. It yields up to 3
 		// distinct ids and rerolls repeats.
-		while(random_list.Count < num && random_list.Count < scoup_list.Count){
+		while(random_list.Count < maxDraws && random_list.Count < scoup_list.Count){
 			int random_num = scoup_list[UnityEngine.Random.Range(0,scoup_list.Count)];
 			if(!random_list.Contains(random_num)){
 				random_list.Add(random_num);
 			}
 		}
 		//敵に装備中のスキルを取得できるようにする
-		foreach(int num2 in enemy.ITEM_LIST){
-			if(num2 >= 0){
-				random_list.Add(num2);
+		foreach(int itemId in enemy.ITEM_LIST){
+			if(itemId >= 0){
+				random_list.Add(itemId);
 			}
 		}
 		//抽選された三つについて能力入手抽選をそれぞれ行う
@@ -724,8 +724,8 @@ public class BattleResult {
 
 		for(int j = 0; j < date_rate; j ++){
 			bool isdecide = false;
-			foreach(int num2 in random_list){
-				ItemData id = eventExecute.userData.getItemDataById(num2);
+			foreach(int itemId in random_list){
+				ItemData id = eventExecute.userData.getItemDataById(itemId);
 				rate = UnityEngine.Random.Range(1,101);
 				//最初から装備していたら入手率をあげる
 				int ar = 6;
@@ -743,9 +743,9 @@ public class BattleResult {
 				if(rate <= ar){
 					// The list string is rebuilt right away so that the save in the next step
 					// stores the new item.
-					cd.GET_ITEM_LIST.Add(num2);
+					cd.GET_ITEM_LIST.Add(itemId);
 					cd.GET_ITEM_LIST_STRING = StringUtil.toListString(cd.GET_ITEM_LIST,":");
-					eventExecute.dao.addResultAbility(num2);
+					eventExecute.dao.addResultAbility(itemId);
 					isdecide = true;
 					break;
 				}
