@@ -107,7 +107,7 @@ public class BattleAI
 				se = (int)((float)se * 0.5f);
 			}
 			//バトル開始5秒以内はワイドカッター使用率低め
-			else if (b_mger.getBattleTime() <= 5 * 60 && enCharaData.getUseItemByID(1001) == 1)
+			else if (b_mger.getBattleTime() <= 5 * 60 && enCharaData.getUseItemByID(BattleConst.ITEM_SENTE_HISSYOU) == 1)
 			{
 				if (enCharaData.analysis.getLogList().Count < 1)
 				{
@@ -123,9 +123,9 @@ public class BattleAI
 				//終盤に
 				if (b_mger.getBattleTime() >= 5640
 				    // かつ奥義カードかスーパー奥義カード持ち
-				    && (enCharaData.getUseItemByID(1021) == 1
-				    || enCharaData.getUseItemByID(1023) == 1
-				    || enCharaData.getUseItemByID(1025) == 1))
+				    && (enCharaData.getUseItemByID(BattleConst.ITEM_ROMAN) == 1
+				    || enCharaData.getUseItemByID(BattleConst.ITEM_LAST_CHANCE) == 1
+				    || enCharaData.getUseItemByID(BattleConst.ITEM_HONKI) == 1))
 				{
 					//控えめに使用する
 					se = (int)((float)se * 0.05f);

@@ -609,7 +609,7 @@ public class BattleCharaData
                 // 【死】戦闘開始から66秒経過時点で敵のHP残量が「自分＜敵」の場合
                 // 威力+30% クリ+15% 命中+15% 攻撃+5% 防御捧呈
                 // SP回復 30％ダウン
-                else if (id == 1021)
+                else if (id == BattleConst.ITEM_ROMAN)
                 {
                     if (time > 3960)
                     {
@@ -643,7 +643,7 @@ public class BattleCharaData
                 #region 男は度胸
                 // 【男】戦闘開始から94秒経過後は
                 // 威力50%、命中10％、クリ10% UP
-                else if (id == 1023)
+                else if (id == BattleConst.ITEM_LAST_CHANCE)
                 {
                     if (time >= 5640)
                     {
@@ -668,7 +668,7 @@ public class BattleCharaData
                 }
                 // 戦闘開始後90秒以上経過していた場合
                 //全ステータスアップ
-                else if (id == 1025)
+                else if (id == BattleConst.ITEM_HONKI)
                 {
                     if (time >= 5400)
                     {
@@ -696,7 +696,7 @@ public class BattleCharaData
                 #region 学習力
                 // 【学】戦闘開始50秒以上経過したときに
                 // 経過時間に応じて全ステータス上昇
-                else if (id == 1033)
+                else if (id == BattleConst.ITEM_GROWTH)
                 {
                     if (time > 3000)
                     {

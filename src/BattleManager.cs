@@ -105,9 +105,9 @@ public class BattleManager
 		{
 			battleMaxTime = 18000f;
 		}
-		// flag is true for offline play (-1) and online mode 0. It controls how the player's
+		// paramUpFlag is true for offline play (-1) and online mode 0. It controls how the player's
 		// character data is built.
-		bool flag = onlineMode == 0 || onlineMode == -1;
+		bool paramUpFlag = onlineMode == 0 || onlineMode == -1;
 		inputList.Clear();
 		for (int i = 0; i < 2; i++)
 		{
@@ -127,7 +127,7 @@ public class BattleManager
 		battleHirameki = BattleHirameki.create(this);
 		bcdList.Clear();
 		BattleCharaData battleCharaData = BattleCharaData.create(0, this);
-		CharaData charaData = layer.eventExecute.createCharaDataForBattle(flag);
+		CharaData charaData = layer.eventExecute.createCharaDataForBattle(paramUpFlag);
 		battleCharaData.charaData = charaData;
 		battleCharaData.constCharaData = charaData.clone();
 		battleCharaData.constCharaData.SKILL_LIST = StringUtil.toIntList(battleCharaData.constCharaData.SKILL_LIST_STRING, ':');
@@ -651,7 +651,7 @@ public class BattleManager
 		{
 			return false;
 		}
-		bool flag = false;
+		bool skillStarted = false;
 		updateStatus();
 		updateSP();
 		updateBattleTime();
@@ -659,12 +659,12 @@ public class BattleManager
 		updateDrawSP();
 		updateDrawSkillCorrection();
 		updateAbility();
-		flag = checkEnemySkill();
-		if (!flag)
+		skillStarted = checkEnemySkill();
+		if (!skillStarted)
 		{
-			flag = checkUserSkill();
+			skillStarted = checkUserSkill();
 		}
-		if (flag)
+		if (skillStarted)
 		{
 			if (!isOnline)
 			{
@@ -774,9 +774,9 @@ public class BattleManager
 						// During the tutorial, a hit by player 1 that would drop the player's HP
 						// ratio to the enemy's ratio or lower is reduced to 1 damage. This keeps
 						// the player ahead.
-						int num = (bcdList[0].charaData.HP - actionData.damege) * 10000 / bcdList[0].charaData.MAX_HP;
-						int num2 = bcdList[1].charaData.HP * 10000 / bcdList[1].charaData.MAX_HP;
-						if (num <= num2)
+						int playerHpRate = (bcdList[0].charaData.HP - actionData.damege) * 10000 / bcdList[0].charaData.MAX_HP;
+						int enemyHpRate = bcdList[1].charaData.HP * 10000 / bcdList[1].charaData.MAX_HP;
+						if (playerHpRate <= enemyHpRate)
 						{
 							actionData.damege = 1;
 						}
@@ -798,10 +798,10 @@ public class BattleManager
 			}
 			// While item 1000 is held, an attack from the other side that lands in the first 300
 			// frames (5 s at 1x) misses, and the item is marked used.
-			if (actionData.user != actionData.target && bcdList[actionData.target].isItemByID(1000) && getBattleTime() <= 300f)
+			if (actionData.user != actionData.target && bcdList[actionData.target].isItemByID(BattleConst.ITEM_KILL_SENSEI) && getBattleTime() <= 300f)
 			{
 				actionData.hit = false;
-				bcdList[actionData.target].setUseItemByID(1000, 1);
+				bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_KILL_SENSEI, 1);
 			}
 		}
 		updateStatus();
@@ -817,7 +817,7 @@ public class BattleManager
 			int icon = actionData.sd.Icon;
 			// With item 1011, player 1's attack label shows a random other skill from its list (-1
 			// entries skipped). With no other skill, it shows a fixed text and icon 17.
-			if (actionData.user == 1 && actionData.target != actionData.user && bcdList[actionData.user].isItemByID(1011))
+			if (actionData.user == 1 && actionData.target != actionData.user && bcdList[actionData.user].isItemByID(BattleConst.ITEM_GIMEI))
 			{
 				List<int> skill_LIST = bcdList[actionData.user].charaData.SKILL_LIST;
 				List<int> list = new List<int>();
@@ -825,10 +825,10 @@ public class BattleManager
 				{
 					while (enumerator.MoveNext())
 					{
-						int num3 = enumerator.Current;
-						if (num3 != -1 && num3 != actionData.sd.ID)
+						int otherSkillId = enumerator.Current;
+						if (otherSkillId != -1 && otherSkillId != actionData.sd.ID)
 						{
-							list.Add(num3);
+							list.Add(otherSkillId);
 						}
 					}
 				}
@@ -843,7 +843,7 @@ public class BattleManager
 					text = getSkillComment(actionData.sd.ID, "超痛い攻撃", actionData.user, actionData.target);
 					icon = 17;
 				}
-				bcdList[actionData.user].setUseItemByID(1011, 1);
+				bcdList[actionData.user].setUseItemByID(BattleConst.ITEM_GIMEI, 1);
 			}
 			sprite_mger.messageList[actionData.user].drawText(text, icon);
 			actionData.isViewSkillLabel = true;
@@ -853,36 +853,36 @@ public class BattleManager
 		if (actionData.wait_count == 0)
 		{
 			actionData.add_waitTime = 0;
-			if (actionData.user != actionData.target && bcdList[actionData.user].isItemByID(1036))
+			if (actionData.user != actionData.target && bcdList[actionData.user].isItemByID(BattleConst.ITEM_SUIKEN))
 			{
-				bcdList[actionData.user].setUseItemByID(1036, 1);
+				bcdList[actionData.user].setUseItemByID(BattleConst.ITEM_SUIKEN, 1);
 				// Example: with WAIT_TIME 60, item 1036 adds a random amount between -30 and +30
 				// frames.
 				actionData.add_waitTime += (int)((float)actionData.sd.WAIT_TIME * UnityEngine.Random.Range(-0.5f, 0.5f));
 			}
-			else if (actionData.user != actionData.target && bcdList[actionData.user].isItemByID(1012))
+			else if (actionData.user != actionData.target && bcdList[actionData.user].isItemByID(BattleConst.ITEM_QUIQ))
 			{
-				bcdList[actionData.user].setUseItemByID(1012, 1);
+				bcdList[actionData.user].setUseItemByID(BattleConst.ITEM_QUIQ, 1);
 				// Item 1012 cuts the wait by a third, using integer division: with WAIT_TIME 60 it
 				// removes 20 frames. It applies only when item 1036 did not.
 				actionData.add_waitTime -= actionData.sd.WAIT_TIME / 3;
 			}
-			if (actionData.user != actionData.target && bcdList[actionData.target].isItemByID(1013))
+			if (actionData.user != actionData.target && bcdList[actionData.target].isItemByID(BattleConst.ITEM_CAT_EYE))
 			{
-				bcdList[actionData.target].setUseItemByID(1013, 1);
+				bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_CAT_EYE, 1);
 				actionData.add_waitTime += 20;
 			}
 			// If either side holds item 1031, the wait grows by 25 frames once, and each holder's
 			// copy is marked used.
-			if (bcdList[0].isItemByID(1031) || bcdList[1].isItemByID(1031))
+			if (bcdList[0].isItemByID(BattleConst.ITEM_SYOSHIN) || bcdList[1].isItemByID(BattleConst.ITEM_SYOSHIN))
 			{
-				if (bcdList[0].isItemByID(1031))
+				if (bcdList[0].isItemByID(BattleConst.ITEM_SYOSHIN))
 				{
-					bcdList[0].setUseItemByID(1031, 1);
+					bcdList[0].setUseItemByID(BattleConst.ITEM_SYOSHIN, 1);
 				}
-				if (bcdList[1].isItemByID(1031))
+				if (bcdList[1].isItemByID(BattleConst.ITEM_SYOSHIN))
 				{
-					bcdList[1].setUseItemByID(1031, 1);
+					bcdList[1].setUseItemByID(BattleConst.ITEM_SYOSHIN, 1);
 				}
 				actionData.add_waitTime += 25;
 			}
@@ -894,9 +894,9 @@ public class BattleManager
 			// does not start yet.
 			actionData.wait_count = 1;
 			int wait_count = actionData.wait_count;
-			int num4 = actionData.sd.WAIT_TIME + actionData.add_waitTime;
+			int delayWaitCountMax = actionData.sd.WAIT_TIME + actionData.add_waitTime;
 			GameSprite gameSprite = sprite_mger.statusList[0].kao;
-			gameSprite.setColor(getSkillWaitColor(actionData.sd, wait_count, num4, actionData.user, actionData.target));
+			gameSprite.setColor(getSkillWaitColor(actionData.sd, wait_count, delayWaitCountMax, actionData.user, actionData.target));
 			return false;
 		}
 		// Offline, when the action-wait setting is off, the player's own skills skip the wind-up
@@ -919,7 +919,7 @@ public class BattleManager
 			return true;
 		}
 		int wait_count2 = actionData.wait_count;
-		int num5 = actionData.sd.WAIT_TIME + actionData.add_waitTime;
+		int waitCountMax = actionData.sd.WAIT_TIME + actionData.add_waitTime;
 		if (actionData.user == 1)
 		{
 			if (!actionData.isActionWaitSE)
@@ -927,7 +927,7 @@ public class BattleManager
 				layer.eventExecute.s_mger.playSound(actionData.sd.SE_START, 0);
 				actionData.isActionWaitSE = true;
 			}
-			sprite_mger.enemy.sprite.setColor(getSkillWaitColor(actionData.sd, wait_count2, num5, actionData.user, actionData.target));
+			sprite_mger.enemy.sprite.setColor(getSkillWaitColor(actionData.sd, wait_count2, waitCountMax, actionData.user, actionData.target));
 		}
 		else
 		{
@@ -937,7 +937,7 @@ public class BattleManager
 				actionData.isActionWaitSE = true;
 			}
 			GameSprite gameSprite3 = sprite_mger.statusList[0].kao;
-			gameSprite3.setColor(getSkillWaitColor(actionData.sd, wait_count2, num5, actionData.user, actionData.target));
+			gameSprite3.setColor(getSkillWaitColor(actionData.sd, wait_count2, waitCountMax, actionData.user, actionData.target));
 		}
 		actionData.wait_count += (int)(1f * (float)getFramCountThisTime() * getBattleSpeed());
 		return false;
@@ -1065,12 +1065,12 @@ public class BattleManager
 			SkillData sd = actionData.sd;
 			BattleCharaData bcd_user = actionData.bcd_user;
 			BattleCharaData bcd_target = actionData.bcd_target;
-			int num = actionData.damege;
-			int num2 = actionData.damege_sp;
-			bool flag = actionData.hit;
-			bool flag2 = actionData.eff;
-			bool flag3 = false;
-			bool flag4 = false;
+			int damage = actionData.damege;
+			int damageSp = actionData.damege_sp;
+			bool hit = actionData.hit;
+			bool eff = actionData.eff;
+			bool isGuts = false;
+			bool autoGuard = false;
 			if (bcdList[actionData.target].isDefenseStatus())
 			{
 				// Online, player 0's guard is decided by the other client's result, so it is not
@@ -1080,31 +1080,31 @@ public class BattleManager
 					actionData.isDefense = true;
 				}
 			}
-			else if (actionData.sd.FEINT != 1 && bcdList[actionData.target].isItemByID(1009) && bcd_target.isAbility())
+			else if (actionData.sd.FEINT != 1 && bcdList[actionData.target].isItemByID(BattleConst.ITEM_AUTO_GUARD) && bcd_target.isAbility())
 			{
 				// Item 1009 guards automatically against non-feint attacks 40% of the time, but
 				// only when the target can use its ability.
-				int num4 = UnityEngine.Random.Range(1, 101);
-				if (!(isOnline && actionData.user == 0) && num4 <= 40)
+				int autoGuardRoll = UnityEngine.Random.Range(1, 101);
+				if (!(isOnline && actionData.user == 0) && autoGuardRoll <= 40)
 				{
 					actionData.isDefense = true;
-					flag4 = true;
-					bcdList[actionData.target].setUseItemByID(1009, 1);
+					autoGuard = true;
+					bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_AUTO_GUARD, 1);
 				}
 			}
 			else if (!isOnline && actionData.user == 0 && actionData.target == 1)
 			{
-				int num5 = actionData.sd.WAIT_TIME + actionData.add_waitTime;
+				int waitTime = actionData.sd.WAIT_TIME + actionData.add_waitTime;
 				if (bcd_target.isAbility())
 				{
 					if (actionData.sd.FEINT == 1)
 					{
-						if (!bcdList[actionData.target].battleAI.checFeintAct(num5, actionData.sd.ID))
+						if (!bcdList[actionData.target].battleAI.checFeintAct(waitTime, actionData.sd.ID))
 						{
 							actionData.isDefense = true;
 						}
 					}
-					else if (bcdList[actionData.target].battleAI.checkDiffenceAct(num5))
+					else if (bcdList[actionData.target].battleAI.checkDiffenceAct(waitTime))
 					{
 						actionData.isDefense = true;
 					}
@@ -1115,12 +1115,12 @@ public class BattleManager
 			{
 				if (actionData.isDefense)
 				{
-					flag = true;
+					hit = true;
 					actionData.isFeint = true;
 				}
 				else
 				{
-					flag = false;
+					hit = false;
 					actionData.isFeint = false;
 				}
 			}
@@ -1132,13 +1132,13 @@ public class BattleManager
 				// truncated. Example: 75/40 becomes 37/10.
 				if (UnityEngine.Random.Range(1, 101) < nodamege)
 				{
-					num = 0;
-					num2 = 0;
+					damage = 0;
+					damageSp = 0;
 				}
 				else
 				{
-					num = (int)((float)num * 0.5f);
-					num2 = (int)((float)num2 * 0.25f);
+					damage = (int)((float)damage * 0.5f);
+					damageSp = (int)((float)damageSp * 0.25f);
 				}
 			}
 			if (isOnline && actionData.user == 0)
@@ -1146,55 +1146,55 @@ public class BattleManager
 				// Online attacks by player 0 use the damage received from the other client. This
 				// overrides the guard halving computed above, so both screens show the same
 				// numbers.
-				num = actionData.online_damege;
-				num2 = actionData.online_damege_sp;
+				damage = actionData.online_damege;
+				damageSp = actionData.online_damege_sp;
 			}
-			if (flag)
+			if (hit)
 			{
 				int hP = bcd_target.charaData.HP;
-				bcd_target.charaData.HP -= num;
+				bcd_target.charaData.HP -= damage;
 				// HP and SP are clamped to the range 0..MAX, so negative damage (healing) cannot
 				// go over the maximum.
 				bcd_target.charaData.HP = ((bcd_target.charaData.HP > bcd_target.charaData.MAX_HP) ? bcd_target.charaData.MAX_HP : bcd_target.charaData.HP);
 				bcd_target.charaData.HP = ((bcd_target.charaData.HP < 0) ? 0 : bcd_target.charaData.HP);
-				bcd_target.charaData.SP -= num2;
+				bcd_target.charaData.SP -= damageSp;
 				bcd_target.charaData.SP = ((bcd_target.charaData.SP > bcd_target.charaData.MAX_SP) ? bcd_target.charaData.MAX_SP : bcd_target.charaData.SP);
 				bcd_target.charaData.SP = ((bcd_target.charaData.SP < 0) ? 0 : bcd_target.charaData.SP);
 				if (isOnline && actionData.user == 0)
 				{
-					flag3 = actionData.isGuts;
+					isGuts = actionData.isGuts;
 				}
-				else if (hP > 1 && bcd_target.charaData.HP == 0 && bcdList[actionData.target].isItemByID(1002))
+				else if (hP > 1 && bcd_target.charaData.HP == 0 && bcdList[actionData.target].isItemByID(BattleConst.ITEM_GUTS))
 				{
-					int num3 = UnityEngine.Random.Range(1, 101);
-					if (num3 >= 50 || actionData.isGuts)
+					int gutsRoll = UnityEngine.Random.Range(1, 101);
+					if (gutsRoll >= 50 || actionData.isGuts)
 					{
-						flag3 = true;
+						isGuts = true;
 					}
 				}
-				if (flag3)
+				if (isGuts)
 				{
 					bcd_target.charaData.HP = 1;
-					bcdList[actionData.target].setUseItemByID(1002, 1);
+					bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_GUTS, 1);
 				}
 				updateDrawSP();
 				updateDrawHP(10);
 			}
-			if (flag && num > 0 && actionData.user != actionData.target)
+			if (hit && damage > 0 && actionData.user != actionData.target)
 			{
-				if (bcd_target.isItemByID(1037) && (!isOnline || (isOnline && actionData.user == 0)))
+				if (bcd_target.isItemByID(BattleConst.ITEM_NIKUKABE) && (!isOnline || (isOnline && actionData.user == 0)))
 				{
 					bcd_user.addStatusEffect(8);
-					bcdList[actionData.target].setUseItemByID(1037, 1);
+					bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_NIKUKABE, 1);
 				}
 			}
-			if (flag && flag2)
+			if (hit && eff)
 			{
 				// Item 1016 blocks status effect 7 from an opponent and is used up in place of
 				// that effect.
-				if (actionData.addeffect == 7 && actionData.user != actionData.target && bcdList[actionData.target].isItemByID(1016))
+				if (actionData.addeffect == 7 && actionData.user != actionData.target && bcdList[actionData.target].isItemByID(BattleConst.ITEM_GOUTATE))
 				{
-					bcdList[actionData.target].setUseItemByID(1016, 1);
+					bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_GOUTATE, 1);
 				}
 				else
 				{
@@ -1216,10 +1216,10 @@ public class BattleManager
 				bcd_user.charaData.SP -= actionData.sp;
 				updateDrawSP();
 			}
-			bcd_user.analysis.actionAtk(getBattleTime(), actionData, num, num2, flag);
-			bcd_target.analysis.actionDif(actionData, num, num2, flag, actionData.isDefense && !actionData.isFeint, flag4);
+			bcd_user.analysis.actionAtk(getBattleTime(), actionData, damage, damageSp, hit);
+			bcd_target.analysis.actionDif(actionData, damage, damageSp, hit, actionData.isDefense && !actionData.isFeint, autoGuard);
 			bcdList[actionData.user].execAfterActionItem(actionData);
-			if (flag)
+			if (hit)
 			{
 				if (actionData.isDefense && !actionData.isFeint)
 				{
@@ -1233,15 +1233,15 @@ public class BattleManager
 				// The whole SE_MISS string is played once, and then each ':'-separated name in it
 				// is played again.
 				string[] array = actionData.sd.SE_MISS.Split(':');
-				foreach (string text2 in array)
+				foreach (string seName in array)
 				{
-					if (text2.Length >= 1)
+					if (seName.Length >= 1)
 					{
-						layer.eventExecute.s_mger.playSound(text2, 0);
+						layer.eventExecute.s_mger.playSound(seName, 0);
 					}
 				}
 			}
-			if (flag)
+			if (hit)
 			{
 				if (actionData.user != actionData.target)
 				{
@@ -1283,9 +1283,9 @@ public class BattleManager
 			// For TYPE 1 skills a damage number is shown only on a miss.
 			if (sd.TYPE == 1)
 			{
-				if (!flag)
+				if (!hit)
 				{
-					addDamege(actionData.target, num, num2, flag, actionData.cri, actionData.isDefense && !actionData.isFeint, 1f, false, false);
+					addDamege(actionData.target, damage, damageSp, hit, actionData.cri, actionData.isDefense && !actionData.isFeint, 1f, false, false);
 				}
 			}
 			else
@@ -1293,7 +1293,7 @@ public class BattleManager
 				float scale = 1f;
 				bool isLong = false;
 				bool isReisei = false;
-				if (flag && bcdList[actionData.target].isItemByID(1029))
+				if (hit && bcdList[actionData.target].isItemByID(BattleConst.ITEM_DEGAWA))
 				{
 					// Item 1029 on the target makes the damage number 3x and long-lived on the
 					// enemy, but only 1.2x on the player.
@@ -1306,14 +1306,14 @@ public class BattleManager
 					{
 						scale *= 1.2f;
 					}
-					bcdList[actionData.target].setUseItemByID(1029, 1);
+					bcdList[actionData.target].setUseItemByID(BattleConst.ITEM_DEGAWA, 1);
 				}
-				if (flag && bcdList[actionData.user].isItemByID(1030))
+				if (hit && bcdList[actionData.user].isItemByID(BattleConst.ITEM_REISEI))
 				{
 					isReisei = true;
-					bcdList[actionData.user].setUseItemByID(1030, 1);
+					bcdList[actionData.user].setUseItemByID(BattleConst.ITEM_REISEI, 1);
 				}
-				addDamege(actionData.target, num, num2, flag, actionData.cri, actionData.isDefense && !actionData.isFeint, scale, isLong, isReisei);
+				addDamege(actionData.target, damage, damageSp, hit, actionData.cri, actionData.isDefense && !actionData.isFeint, scale, isLong, isReisei);
 			}
 			updateDrawHP(30);
 			actionData.isDraw = true;
@@ -1321,7 +1321,7 @@ public class BattleManager
 			{
 				// The client that ran player 1's action sends the settled result. The other client
 				// reads it through getDamegeData and uses it in place of its own roll.
-				online_mger.setDamegeData(num, num2, actionData.isDefense, actionData.isFeint, flag, actionData.cri, flag3);
+				online_mger.setDamegeData(damage, damageSp, actionData.isDefense, actionData.isFeint, hit, actionData.cri, isGuts);
 			}
 			return false;
 		}
@@ -1391,25 +1391,25 @@ public class BattleManager
 		}
 		// HP ratios are scaled by 10000, so two decimal places of a percent survive integer
 		// division. Example: 350/700 HP gives 5000.
-		int num = bcdList[0].charaData.HP * 10000 / bcdList[0].charaData.MAX_HP;
-		int num2 = 100;
+		int playerHpRate = bcdList[0].charaData.HP * 10000 / bcdList[0].charaData.MAX_HP;
+		int enemyHpRate = 100;
 		// When the enemy's MAX_HP is above 999, the ratio is computed in float. This is likely
 		// meant to keep HP*10000 from overflowing int on very large HP.
 		if (bcdList[1].charaData.MAX_HP > 999)
 		{
-			num2 = (int)((float)bcdList[1].charaData.HP / (float)bcdList[1].charaData.MAX_HP * 10000f);
+			enemyHpRate = (int)((float)bcdList[1].charaData.HP / (float)bcdList[1].charaData.MAX_HP * 10000f);
 		}
 		else
 		{
-			num2 = bcdList[1].charaData.HP * 10000 / bcdList[1].charaData.MAX_HP;
+			enemyHpRate = bcdList[1].charaData.HP * 10000 / bcdList[1].charaData.MAX_HP;
 		}
 		// A tie goes to the enemy, so the player must hold a strictly higher HP ratio to win on
 		// time. In the last battle the player always loses on time-up.
-		if (num <= num2)
+		if (playerHpRate <= enemyHpRate)
 		{
 			return -1;
 		}
-		if (num > num2)
+		if (playerHpRate > enemyHpRate)
 		{
 			return 1;
 		}
@@ -1428,10 +1428,10 @@ public class BattleManager
 		}
 		if (sprite_mger.systemSprite.isActionSpeed())
 		{
-			float num = battleSpeed;
+			float prevSpeed = battleSpeed;
 			// The speed toggle switches between 1x and 2x. Any speed above 1 goes back to 1.
 			battleSpeed = ((!(battleSpeed > 1f)) ? 2 : 1);
-			if (num != battleSpeed)
+			if (prevSpeed != battleSpeed)
 			{
 				isChangeBattleSpeed = true;
 			}
@@ -1512,9 +1512,9 @@ public class BattleManager
 
 	public void updateDrawTimmerSprite()
 	{
-		float num = battleMaxTime - battleTime;
-		num = ((!(num < 0f)) ? num : 0f);
-		sprite_mger.updateTimmer(num);
+		float remainingTime = battleMaxTime - battleTime;
+		remainingTime = ((!(remainingTime < 0f)) ? remainingTime : 0f);
+		sprite_mger.updateTimmer(remainingTime);
 	}
 
 	public void updateDrawAbilitySprite()
@@ -1679,11 +1679,11 @@ public class BattleManager
 			result = skillIconSprite.skillData.ID;
 			if (isOnline && onlineMode != 1)
 			{
-				int num = battleHirameki.checkOnliyHirameki(bcdList[0], bcdList[1], skillIconSprite.skillData);
-				if (num != -1)
+				int newSkillId = battleHirameki.checkOnliyHirameki(bcdList[0], bcdList[1], skillIconSprite.skillData);
+				if (newSkillId != -1)
 				{
 					isHirameki = true;
-					result = num;
+					result = newSkillId;
 				}
 			}
 			return result;
@@ -1974,43 +1974,43 @@ public class BattleManager
 	private Color getSkillWaitColor(SkillData sd, int waitcnt, int waitcntMax, int user, int target)
 	{
 		Color result = default(Color);
-		bool flag = false;
-		float num = (float)waitcnt / (float)waitcntMax;
-		flag = sd.FEINT == 1;
+		bool isFeintColor = false;
+		float waitRate = (float)waitcnt / (float)waitcntMax;
+		isFeintColor = sd.FEINT == 1;
 		// Skills 513 and 607 show the normal (red) colour for the first half of the wind-up and
 		// the feint colour after that. When the target holds item 1030, they show the feint colour
 		// the whole time.
 		if (sd.ID == 513 || sd.ID == 607)
 		{
-			if (num < 0.5f)
+			if (waitRate < 0.5f)
 			{
-				if (bcdList[target].isItemByID(1030))
+				if (bcdList[target].isItemByID(BattleConst.ITEM_REISEI))
 				{
-					flag = true;
+					isFeintColor = true;
 				}
 				else
 				{
-					flag = false;
+					isFeintColor = false;
 				}
 			}
 			else
 			{
-				flag = true;
+				isFeintColor = true;
 			}
 		}
-		if (flag)
+		if (isFeintColor)
 		{
 			result = new Color(0.2f, 0.2f, 1f, 1f);
 			// Item 1010 marks the feint wind-up with a different colour and is used up. If the
 			// target holds item 1030, the target's item 1010 is marked and another colour is
 			// shown.
-			if (bcdList[user].isItemByID(1010))
+			if (bcdList[user].isItemByID(BattleConst.ITEM_FEINT_COLOR))
 			{
 				result = new Color(1f, 0.3f, 0.5f, 1f);
-				bcdList[user].setUseItemByID(1010, 1);
-				if (bcdList[target].isItemByID(1030))
+				bcdList[user].setUseItemByID(BattleConst.ITEM_FEINT_COLOR, 1);
+				if (bcdList[target].isItemByID(BattleConst.ITEM_REISEI))
 				{
-					bcdList[target].setUseItemByID(1010, 1);
+					bcdList[target].setUseItemByID(BattleConst.ITEM_FEINT_COLOR, 1);
 					result = new Color(0.4f, 0.2f, 1f, 1f);
 				}
 			}
@@ -2026,15 +2026,15 @@ public class BattleManager
 	{
 		// Holding item 1030 keeps most skill names as they are, except skill 513, which always
 		// changes.
-		bool flag = bcdList[target].isItemByID(1030);
-		if (skillId == 2033 && !flag)
+		bool hasReisei = bcdList[target].isItemByID(BattleConst.ITEM_REISEI);
+		if (skillId == 2033 && !hasReisei)
 		{
 			List<string> list = new List<string>();
 			list.Add("～～～～っ！！！");
 			List<string> list2 = list;
 			skillName = list2[UnityEngine.Random.Range(0, list2.Count)];
 		}
-		if (skillId == 2027 && !flag)
+		if (skillId == 2027 && !hasReisei)
 		{
 			List<string> list = new List<string>();
 			list.Add("ぱおぱおぱおぱおぱおぱおぱ");
@@ -2050,7 +2050,7 @@ public class BattleManager
 		{
 			skillName = "いかにも！";
 		}
-		if (skillId == 514 && !flag)
+		if (skillId == 514 && !hasReisei)
 		{
 			skillName = "いかにも！";
 		}
@@ -2073,33 +2073,33 @@ public class BattleManager
 			}
 			string begin = string.Empty;
 			string end = string.Empty;
-			string text2 = text;
-			int num = 0;
+			string seName = text;
+			int delay = 0;
 			// An entry written as "name(n)" plays name with argument n. int.Parse throws if n is
 			// not an integer.
 			if (StringUtil.getBetweenAndDelete(text, "(", ")", ref begin, ref end))
 			{
-				text2 = begin;
-				num = int.Parse(end);
+				seName = begin;
+				delay = int.Parse(end);
 			}
 			// "scream" gets a suffix from the character's sex id: 0, 1, or 2 for any other value.
-			if ("scream".Equals(text2))
+			if ("scream".Equals(seName))
 			{
 				if (bcd.getSexId() == 0)
 				{
-					text2 += "0";
+					seName += "0";
 				}
 				else if (bcd.getSexId() == 1)
 				{
-					text2 += "1";
+					seName += "1";
 				}
 				else
 				{
-					text2 += "2";
+					seName += "2";
 				}
 			}
-			Debug.Log("se:" + text2 + "(" + num + ")");
-			layer.eventExecute.s_mger.playSound(text2, num);
+			Debug.Log("se:" + seName + "(" + delay + ")");
+			layer.eventExecute.s_mger.playSound(seName, delay);
 		}
 	}
 
