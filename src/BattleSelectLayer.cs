@@ -86,15 +86,15 @@ public class BattleSelectLayer : BaseLayer {
 
         // Online mode hands everything to OnlineLayer and skips all list, window and load setup,
         // so those fields stay null in this mode.
-        if (_mode == 2)
+        if (_mode == ComConst.BATTLE_SELECT_MODE_ONLINE)
         {
-            onlineLayer = OnlineLayer.create(eventExecute, 0);
+            onlineLayer = OnlineLayer.create(eventExecute, ComConst.ONLINE_BATTLE_MODE_NORMAL);
             onlineLayer.setPositionZ(8000);
             onlineLayer.init();
             phase = Phase.ONLINE_UPDATE;
             return;
         }
-        else if (_mode == 4)
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_LAST)
         {
             loadLastBattleLayer = LoadLastBattleLayer.create(eventExecute);
             loadLastBattleLayer.setPositionZ(-1000);
@@ -132,9 +132,9 @@ public class BattleSelectLayer : BaseLayer {
         this.addChild(helpWindow);
 
         // 戦闘設定中広告　一番上
-        if (_mode == 1 ||
-            _mode == 0 ||
-            _mode == 999)
+        if (_mode == ComConst.BATTLE_SELECT_MODE_FREE ||
+            _mode == ComConst.BATTLE_SELECT_MODE_DEFAULT ||
+            _mode == ComConst.BATTLE_SELECT_MODE_LEGEND_VIEW)
         {
             // The ad is created off screen at -100000 and passed into BattleSelectWindow, which
             // places it.
@@ -155,7 +155,7 @@ public class BattleSelectLayer : BaseLayer {
         matchWindow.delete();
 
         // 伝説の英雄戦：勧誘メッセージ
-        if (_mode == 7)
+        if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT)
         {
             eventMessageLayer = EventMessageLayer.create(eventExecute);
             eventMessageLayer.setPositionZ(-1000);
@@ -167,11 +167,11 @@ public class BattleSelectLayer : BaseLayer {
 
         // Rank condition 100 or 50 is outside RANK_STRINGS; these modes never show the rank
         // button, so the index is never used.
-        if (this._mode == 4) // LAST-BATTLE 最強の相手
+        if (this._mode == ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手
         {
             this.nowRankCondition = 100;
         }
-        else if (this._mode == 5) // BOSS-BATTLE 最凶の相手
+        else if (this._mode == ComConst.BATTLE_SELECT_MODE_TUTORIAL) // BOSS-BATTLE 最凶の相手
         {
             this.nowRankCondition = 50;
         }
@@ -196,12 +196,12 @@ public class BattleSelectLayer : BaseLayer {
         loadCharaDataLayer.setPositionZ(-1000);
         this.addChild(loadCharaDataLayer);
 
-        if (_mode == 4) // LAST-BATTLE 最強の相手
+        if (_mode == ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手
         {
             phase = Phase.LOAD_LAST;
             loadLastBattleLayer.init();
         }
-        else if (_mode == 8) // 世界一決定戦
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) // 世界一決定戦
         {
             phase = Phase.LOAD_TOURNAMENT;
             selectMessage.delete();
@@ -210,7 +210,7 @@ public class BattleSelectLayer : BaseLayer {
 
             helpWindow.setText(HELP_LOAD);
         }
-        else if (_mode == 3) // 伝説の英雄
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_LEGEND) // 伝説の英雄
         {
             phase = Phase.LOAD;
             loadCharaDataLayer.init(MBLoadCharaDataLayer.LoadType.LEGEND);
@@ -233,27 +233,27 @@ public class BattleSelectLayer : BaseLayer {
 
     private void initConditionBtns()
     {
-        if (_mode == 3) // 伝説の英雄
+        if (_mode == ComConst.BATTLE_SELECT_MODE_LEGEND) // 伝説の英雄
         {
             conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
         }
-        else if (_mode == 6) // チーム
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_UPGRADE) // チーム
         {
             conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
         }
-        else if (_mode == 0) // 定期戦
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_DEFAULT) // 定期戦
         {
             conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
         }
-        else if (_mode == 7) // 伝説の英雄戦
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT) // 伝説の英雄戦
         {
             conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
         }
-        else if (_mode == 4) // LAST-BATTLE 最強の相手
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手
         {
             conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
         }
-        else if (_mode == 5) // BOSS-BATTLE 最凶の相手
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_TUTORIAL) // BOSS-BATTLE 最凶の相手
         {
             conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
         }
@@ -421,27 +421,27 @@ public class BattleSelectLayer : BaseLayer {
                 }
 
                 conditionBtns.delete();
-                if (_mode == 3) // 伝説の英雄
+                if (_mode == ComConst.BATTLE_SELECT_MODE_LEGEND) // 伝説の英雄
                 {
                     conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
                 }
-                else if (_mode == 6) // チーム
+                else if (_mode == ComConst.BATTLE_SELECT_MODE_UPGRADE) // チーム
                 {
                     conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
                 }
-                else if (_mode == 0) // 定期戦
+                else if (_mode == ComConst.BATTLE_SELECT_MODE_DEFAULT) // 定期戦
                 {
                     conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
                 }
-                else if (_mode == 7) // 伝説の英雄戦
+                else if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT) // 伝説の英雄戦
                 {
                     conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
                 }
-                else if (_mode == 4) // LAST-BATTLE 最強の相手
+                else if (_mode == ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手
                 {
                     conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
                 }
-                else if (_mode == 5) // BOSS-BATTLE 最凶の相手
+                else if (_mode == ComConst.BATTLE_SELECT_MODE_TUTORIAL) // BOSS-BATTLE 最凶の相手
                 {
                     conditionBtns.init(new string[] { nowLvCondition == 0 ? "Lv昇順" : "Lv降順" });
                 }
@@ -491,7 +491,7 @@ public class BattleSelectLayer : BaseLayer {
             SoundUtil.playSE("enter");
             // In event-battle mode the list returns the event battle ID; its CharaID is the opponent.
             int charaId = select_window;
-            if (_mode == 7)
+            if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT)
             {
                 eventExecute.userData.loadData("EventBattleData");
                 charaId = eventExecute.userData.getEventBattleDataById(select_window).CharaID;
@@ -499,7 +499,7 @@ public class BattleSelectLayer : BaseLayer {
             enemyCharaData = eventExecute.userData.getCharaDataById(charaId);
             // Only the last battle keeps the opponent's stored HP; the damage already dealt is
             // recorded later as MAX_HP - HP.
-            if (_mode != 4) // LAST-BATTLE 最強の相手以外はHP全開で
+            if (_mode != ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手以外はHP全開で
             {
                 enemyCharaData.HP = enemyCharaData.MAX_HP;
             }
@@ -517,7 +517,7 @@ public class BattleSelectLayer : BaseLayer {
             battleSelectWindow.delete();
 
             // 伝説の英雄戦：相手にルナが選ばれたら伝説勧誘イベントへ
-            if (_mode == 7)
+            if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT)
             {
                 // In legend-battle mode the chosen opponent goes to the event message layer rather
                 // than the match confirm window.
@@ -664,7 +664,7 @@ public class BattleSelectLayer : BaseLayer {
 
             selectMessage.delete();
             selectMessage.init(new string[] { "戻る" });
-            if (_mode == 8)
+            if (_mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT)
             {
                 selectMessage.init(new string[] { "戻る" });
             }
@@ -718,10 +718,10 @@ public class BattleSelectLayer : BaseLayer {
         int adddate = date;
         // Team, boss, legend-battle and tournament modes always count as a single day, whatever
         // the date rate says.
-        if (_mode == 6 ||
-            _mode == 5 ||
-            _mode == 7 ||
-            _mode == 8)
+        if (_mode == ComConst.BATTLE_SELECT_MODE_UPGRADE ||
+            _mode == ComConst.BATTLE_SELECT_MODE_TUTORIAL ||
+            _mode == ComConst.BATTLE_SELECT_MODE_EVENT ||
+            _mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT)
         {
             adddate = 1;
         }   // 　伝説戦の対戦相手は戦闘終了時は日数は１足す
@@ -759,22 +759,22 @@ public class BattleSelectLayer : BaseLayer {
             }
         }
 
-        if (_mode == 3) // 伝説の英雄
+        if (_mode == ComConst.BATTLE_SELECT_MODE_LEGEND) // 伝説の英雄
         {
             eventExecute.dao.setEventStatusById(1, 1);
         }
-        if (_mode == 6) // チーム
+        if (_mode == ComConst.BATTLE_SELECT_MODE_UPGRADE) // チーム
         {
             eventExecute.dao.setEventStatusById(6, 1);
         }
-        if (_mode == 8) // 世界戦
+        if (_mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) // 世界戦
         {
             eventExecute.dao.setEventStatusById(8, 1);
 
             // Clears the tournament player-end flag before the battle starts.
             eventExecute.dao.setTournamentBattlePlayerEnd(false);
         }
-        if (_mode == 7) // 伝説の英雄戦：相手にルナが選ばれたら伝説勧誘イベントへ
+        if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT) // 伝説の英雄戦：相手にルナが選ばれたら伝説勧誘イベントへ
         {
             eventExecute.dao.setEventStatusById(7, 1);
         }
@@ -784,7 +784,7 @@ public class BattleSelectLayer : BaseLayer {
             eventExecute.dao.setEventBattleId(-1);
         }
 
-        if (_mode == 4) // LAST-BATTLE 最強の相手
+        if (_mode == ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手
         {
             // The previous boss-battle send data is cleared for the new last battle.
             eventExecute.dao.setEventStatusById(3, 1);
@@ -797,7 +797,7 @@ public class BattleSelectLayer : BaseLayer {
                 enemyCharaData.MAX_HP
                 - enemyCharaData.HP);
         }
-        if (_mode == 5) // BOSS-BATTLE 最凶の相手
+        if (_mode == ComConst.BATTLE_SELECT_MODE_TUTORIAL) // BOSS-BATTLE 最凶の相手
         {
             eventExecute.dao.setEventStatusById(5, 1);
         }
@@ -813,7 +813,7 @@ public class BattleSelectLayer : BaseLayer {
         eventExecute.dao.setResultAbility(string.Empty);
 
         // Boss battles award no tickets, and the earlier ticket result is left as it was.
-        if (_mode != 5)
+        if (_mode != ComConst.BATTLE_SELECT_MODE_TUTORIAL)
         {
             eventExecute.dao.setResultTicket(string.Empty);
 
@@ -864,7 +864,7 @@ public class BattleSelectLayer : BaseLayer {
 
         eventExecute.dao.setBattleResultActive(true);
 
-        if (_mode == 2)
+        if (_mode == ComConst.BATTLE_SELECT_MODE_ONLINE)
         {
             eventExecute.dao.setBattleOnline(1);
         }
@@ -877,7 +877,7 @@ public class BattleSelectLayer : BaseLayer {
         string oppMBObjectId = enemyCharaData.ID >= 10000 ? "" + enemyCharaData.MBObjectId : "" + enemyCharaData.ID;
         int curDate = eventExecute.dao.getDate();
         int round = 0;
-        if (_mode == 8) // 世界戦
+        if (_mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) // 世界戦
         {
             round = eventExecute.dao.getTournamentRound();
         }
@@ -910,23 +910,23 @@ public class BattleSelectLayer : BaseLayer {
 
 
 
-        if (_mode == 3) // 伝説の英雄
+        if (_mode == ComConst.BATTLE_SELECT_MODE_LEGEND) // 伝説の英雄
         {
             battleBGM = "bgm_battle_010";
         }
-        else if (_mode == 5) // BOSS-BATTLE 最凶の相手
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_TUTORIAL) // BOSS-BATTLE 最凶の相手
         {
             battleBGM = "bgm_battle_002";
         }
-        else if (_mode == 6) // チーム
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_UPGRADE) // チーム
         {
             battleBGM = "bgm_battle_011";
         }
-        else if (_mode == 7) // 伝説の英雄戦
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_EVENT) // 伝説の英雄戦
         {
             battleBGM = "bgm_battle_012";
         }
-        else if (_mode == 8) // 世界戦
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) // 世界戦
         {
             if (eventExecute.dao.getEventStatusById(11) == 1)
             {
@@ -937,7 +937,7 @@ public class BattleSelectLayer : BaseLayer {
                 battleBGM = "bgm_battle_013";
             }
         }
-        else if (_mode == 4) // LAST-BATTLE 最強の相手
+        else if (_mode == ComConst.BATTLE_SELECT_MODE_LAST) // LAST-BATTLE 最強の相手
         {
             // The last battle starts with an empty BGM name and the current music stopped.
             battleBGM = string.Empty;
@@ -945,7 +945,7 @@ public class BattleSelectLayer : BaseLayer {
         }
 
         string backSprite = "back_016";
-        if (_mode == 8) // 世界戦
+        if (_mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) // 世界戦
         {
             backSprite = "back_018";
         }

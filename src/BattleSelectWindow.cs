@@ -104,16 +104,16 @@ public class BattleSelectWindow:BaseSprite{
 		}
 		// Mode 7 lists event foes, mode 999 pages through legend characters, and every other mode
 		// picks opponents by rank and level.
-		if(_mode==7){
+		if(_mode==ComConst.BATTLE_SELECT_MODE_EVENT){
 			createbdListByEvent();
-		}else if(_mode==999){
+		}else if(_mode==ComConst.BATTLE_SELECT_MODE_LEGEND_VIEW){
 			createbdListByLegendView();
 		}else{
 			createbdList();
 		}
 		// Mode 999 keeps the order from createbdListByLegendView. Otherwise lv 0 sorts ascending
 		// by LV and any other lv sorts descending.
-		if(_mode==999){
+		if(_mode==ComConst.BATTLE_SELECT_MODE_LEGEND_VIEW){
 
 		}else	if(drawCondition.lv==0){
 			bdList.Sort(delegate(BattleData a, BattleData b){return (a.LV - b.LV);});
@@ -135,7 +135,7 @@ public class BattleSelectWindow:BaseSprite{
 			adsBd.EventBattleDataID=-1;
 			adsBd.RANK=-1;
 			adsBd.IsADs=true;
-			if(_mode==999){
+			if(_mode==ComConst.BATTLE_SELECT_MODE_LEGEND_VIEW){
 				bdList.Insert(0,adsBd);
 			}else if(bdList.Count>3){
 				bdList.Insert(3,adsBd);
@@ -275,16 +275,16 @@ public class BattleSelectWindow:BaseSprite{
 		foreach(CharaData n in eventExecute.userData.CharaDataList){
 			if(n.ID >= 100000)continue;
 			if(n.Rank < 0 )continue;
-			if(_mode==3){
+			if(_mode==ComConst.BATTLE_SELECT_MODE_LEGEND){
 				if(!n.Legend)continue;
-			}else if(_mode==6){
+			}else if(_mode==ComConst.BATTLE_SELECT_MODE_UPGRADE){
 				if(n.Rank!= charaData.Rank||n.Legend)continue;
-			}else if(_mode==0){
+			}else if(_mode==ComConst.BATTLE_SELECT_MODE_DEFAULT){
 				if(n.Rank!= charaData.Rank||n.Legend)continue;
 				if(myBdIds.Contains(n.ID))continue;
 			}else{
 				if(n.Rank!= drawCondition.rank||n.Legend)continue;
-				if(_mode!=5 && myBdIds.Contains(n.ID))continue;
+				if(_mode!=ComConst.BATTLE_SELECT_MODE_TUTORIAL && myBdIds.Contains(n.ID))continue;
 			}
 			n.updateLv();
 			levelList.Add(n.ID);
@@ -311,11 +311,11 @@ public class BattleSelectWindow:BaseSprite{
 			if(n.ID < 100000)continue;
 			// Skips the player's own remote character.
 			if(eventExecute.dao.getMBCharaId() == n.MBObjectId)continue;
-			if(_mode==3){
+			if(_mode==ComConst.BATTLE_SELECT_MODE_LEGEND){
 				if(!n.Legend)continue;
-			}else if(_mode==6){
+			}else if(_mode==ComConst.BATTLE_SELECT_MODE_UPGRADE){
 				if(n.Rank!= charaData.Rank||n.Legend)continue;
-			}else if(_mode==0){
+			}else if(_mode==ComConst.BATTLE_SELECT_MODE_DEFAULT){
 				if(n.Rank!= charaData.Rank||n.Legend)continue;
 				if(myOpplist.Contains(n.MBObjectId))continue;
 			}else{
@@ -342,13 +342,13 @@ public class BattleSelectWindow:BaseSprite{
 		}
 
 		List<int> chooseCharaIdListForCpu = new List<int>();
-		if(_mode==3){
+		if(_mode==ComConst.BATTLE_SELECT_MODE_LEGEND){
 			// Seeding from the dao seed makes the pick repeat for the same seed. The seed is
 			// replaced at the end of this method.
 			UnityEngine.Random.InitState(eventExecute.dao.getSystemRandomSeed());
 			chooseCharaIdListForCpu.Clear();
 			chooseCharaIdListForCpu.Add(UnityEngine.Random.Range(0,chooseCharaIdList.Count));
-		}else if(_mode==6){
+		}else if(_mode==ComConst.BATTLE_SELECT_MODE_UPGRADE){
 			UnityEngine.Random.InitState(eventExecute.dao.getSystemRandomSeed());
 			int max=99;
 			int offset=15;
@@ -376,7 +376,7 @@ public class BattleSelectWindow:BaseSprite{
 			}
 			chooseCharaIdListForCpu.Clear();
 			chooseCharaIdListForCpu.Add(id);
-		}else if(_mode==5){
+		}else if(_mode==ComConst.BATTLE_SELECT_MODE_TUTORIAL){
 			chooseCharaIdListForCpu.Clear();
 			for(int i=0;i<chooseCharaIdList.Count;i++){
 				chooseCharaIdListForCpu.Add(i);
@@ -505,7 +505,7 @@ public class BattleSelectWindow:BaseSprite{
 		for(int i=0;i<battleSelectCellList.Count;i++){
 			BattleSelectCell cell=battleSelectCellList[i];
 			if(cell.isAction()){
-				if(_mode==7){
+				if(_mode==ComConst.BATTLE_SELECT_MODE_EVENT){
 					return cell.getEventBattleID();
 				}
 				if(cell.charaData.ID==2000)continue;

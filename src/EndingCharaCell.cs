@@ -84,9 +84,9 @@ public class EndingCharaCell : BaseSprite {
 		back.setVisible(data.Mode != -999);
 
 		string head = "残り" + data.Date + "日";
-		if (data.Mode == 8) {
+		if (data.Mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) {
 			head = "世界一決定戦 " + (data.ROUND + 1) + "回戦";
-		} else if (data.Mode == 3) {
+		} else if (data.Mode == ComConst.BATTLE_SELECT_MODE_LEGEND) {
 			head = "伝説の英雄戦";
 		}
 		string result = "引分";

@@ -121,7 +121,7 @@ public class EndingCharaWindow : BaseSprite {
 		//自キャラ記録は全部
 		//他キャラ記録はラウンド1,2,3,4,5と対戦結果（勝敗いずれか）だけにしたい
 		foreach (CharaDataLog data in saveLogList) {
-			if (data.Mode == 8) {
+			if (data.Mode == ComConst.BATTLE_SELECT_MODE_TOURNAMENT) {
 				//キャラ記録
 				List<CharaDataLog> list = null;
 				if(!roundMap.TryGetValue(data.ROUND, out list)) {
@@ -132,7 +132,7 @@ public class EndingCharaWindow : BaseSprite {
 				// Only rounds from 0 to this maximum are merged below; logs with a negative ROUND
 				// are gathered but never shown.
 				maxRoundCnt = maxRoundCnt>data.ROUND?maxRoundCnt:data.ROUND;
-			} else if(data.Mode == 3) {
+			} else if(data.Mode == ComConst.BATTLE_SELECT_MODE_LEGEND) {
 				//セルフ記録
 				nowLegendData = data;
 				Debug.Log("legendlog:" + data.Name + "," + data.FilePath_Chara);

@@ -157,7 +157,7 @@ public class LegendLayer : BaseLayer
 	{
 		battleSelectWindow = BattleSelectWindow.create(
 			eventExecute,
-			999,
+			ComConst.BATTLE_SELECT_MODE_LEGEND_VIEW,
 			new BattleSelectWindow.Condition(nowDateCondition, nowPage),
 			new List<string>(),
 			nendAdsButton);

@@ -285,7 +285,7 @@ public class MainLayer : BaseLayer
 		if (phase != Phase.BATTLE_RESULT && eventExecute.dao.isTournamentBattlePlayerEnd ()) {
 			phase = Phase.BATTLE_SELECT;
 			battleSelectLayer.delete ();
-			battleSelectLayer.init (8);
+			battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_TOURNAMENT);
 			worldBackLayer.delete ();
 			
 			eventExecute.systemLayer.frontColor (0, 0, 0, 0f, 0, 0);
@@ -379,7 +379,7 @@ public class MainLayer : BaseLayer
 				if ("同ランク対戦".Equals (title)) {
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete ();
-					battleSelectLayer.init (0);
+					battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_DEFAULT);
 				}
 				
 				// The label carries the ticket count, for example "フリーランク対戦(3)", so the match is
@@ -389,7 +389,7 @@ public class MainLayer : BaseLayer
 					if(eventExecute.dao.getBattleModeCntById(1) >= timeSpeed){
 						phase = Phase.BATTLE_SELECT;
 						battleSelectLayer.delete ();
-						battleSelectLayer.init (1);
+						battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_FREE);
 					}else{
 						SoundUtil.playSE("error");
 						adsGetSprite.setText(ERROR_SELECT_FREE);
@@ -404,7 +404,7 @@ public class MainLayer : BaseLayer
 					if(eventExecute.dao.getBattleModeCntById(2) >= timeSpeed){
 						phase = Phase.BATTLE_SELECT;
 						battleSelectLayer.delete ();
-						battleSelectLayer.init (2);
+						battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_ONLINE);
 					}else{
 						SoundUtil.playSE("error");
 						adsGetSprite.setText(ERROR_SELECT_ONLINE);
@@ -417,33 +417,33 @@ public class MainLayer : BaseLayer
 				if ("イベント対戦".Equals (title)) {
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete ();
-					battleSelectLayer.init (7);
+					battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_EVENT);
 				}
 				if ("大会".Equals (title)) {
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete ();
-					battleSelectLayer.init (8);
+					battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_TOURNAMENT);
 				}
 				if (title.StartsWith ("レジェンド対戦")) {
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete ();
-					battleSelectLayer.init (3);
+					battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_LEGEND);
 				}
 				if ("ラストバトル".Equals (title)) {
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete ();
-					battleSelectLayer.init (4);
+					battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_LAST);
 				}
 				if ("チュートリアル".Equals (title)) {
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete ();
-					battleSelectLayer.init (5);
+					battleSelectLayer.init (ComConst.BATTLE_SELECT_MODE_TUTORIAL);
 				}
 				// Matches every promotion label, such as "Cランク昇格戦".
 				if(title.EndsWith ("ランク昇格戦")){
 					phase = Phase.BATTLE_SELECT;
 					battleSelectLayer.delete();
-					battleSelectLayer.init(6);
+					battleSelectLayer.init(ComConst.BATTLE_SELECT_MODE_UPGRADE);
 				}
 				// Returns before worldBackLayer.delete, because the background change started here
 				// is what updateStartEnding waits on.
