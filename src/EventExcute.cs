@@ -941,10 +941,10 @@ public class BattleProcData : EventExecuteData
 		} else if ( "initOnlineFree".Equals( this.proc ) ) {
 			// Online battles take the current Photon session, which is null if none was created;
 			// the second argument is 1 for free mode and 0 for normal mode.
-			this.layer.init( this.eventExecute.psys , 1 );
+			this.layer.init( this.eventExecute.psys , ComConst.ONLINE_BATTLE_MODE_FREE );
 			return true;
 		} else if ( "initOnlineNormal".Equals( this.proc ) ) {
-			this.layer.init( this.eventExecute.psys , 0 );
+			this.layer.init( this.eventExecute.psys , ComConst.ONLINE_BATTLE_MODE_NORMAL );
 			return true;
 		} else if ( "updateSettingOnline".Equals( this.proc ) ) {
 		} else if ( "inactive".Equals( this.proc ) ) {

@@ -120,7 +120,7 @@ public class OnlineLayer : BaseLayer
 		this.addChild(back);
 
 		// セーブデータ一覧を初期化
-		if (_mode == 1) {
+		if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 			saveWindow = SaveWindow.create(eventExecute, SaveWindow.WindowType.ONLINE);
 			saveWindow.setPosition(0, 960, -10);
 			saveWindow.setScrollFlag(false);
@@ -131,7 +131,7 @@ public class OnlineLayer : BaseLayer
 		}
 
 		// ダミータブ作成
-		if (_mode == 1) {
+		if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 			dummyTabMask = GameSprite.create("system/box_1");
 			dummyTabMask.setScale(640, 96);
 			// The mask is placed under the tab area at a very near z so that it covers the tabs
@@ -225,7 +225,7 @@ public class OnlineLayer : BaseLayer
 	{
 		// Mode 1 is free battle with character selection; any other value runs normal battle,
 		// which skips CHARA_SELECT and SELECT.
-		if (_mode == 1) {
+		if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 			return updateFreeBattle();
 		} else {
 			return updateNormalBattle();
@@ -440,7 +440,7 @@ public class OnlineLayer : BaseLayer
 			// The timeout counter is reset on every phase change so each waiting phase gets its
 			// own full allowance.
 			connectCnt = 0;
-			if (_mode == 1) {
+			if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 				initCharaSelect();
 			} else {
 				initJoinRoomSelect();
@@ -610,7 +610,7 @@ public class OnlineLayer : BaseLayer
 		// that same frame overrides the join phase set above.
 		if (selectBtn == 0) {
 			// 戻る
-			if (_mode == 1) {
+			if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 				// キャラ選択へ
 				initCharaSelect();
 			} else {
@@ -649,7 +649,7 @@ public class OnlineLayer : BaseLayer
 			int selectBtn = selectMessage.updateSelectBtn();
 			if (selectBtn == 0) {
 				// 戻る
-				if (_mode == 1) {
+				if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 					initCharaSelect();
 				} else {
 					onlineEnd();
@@ -667,7 +667,7 @@ public class OnlineLayer : BaseLayer
 	private void joinRoom()
 	{
 		// キャラデータを自分のプレイヤーにセットする
-		psys.myPlayer.cd = eventExecute.createCharaDataForBattle(_mode == 0);
+		psys.myPlayer.cd = eventExecute.createCharaDataForBattle(_mode == ComConst.ONLINE_BATTLE_MODE_NORMAL);
 
 		// HPとSPの回復
 		psys.myPlayer.cd.updateMaxParam();
@@ -870,7 +870,7 @@ public class OnlineLayer : BaseLayer
 			if (startOk) {
 				phase = Phase.BATTLE;
 
-				if (_mode == 1) {
+				if (_mode == ComConst.ONLINE_BATTLE_MODE_FREE) {
 					// The random seed comes from the local clock, so each client seeds itself on
 					// its own; both sides get the same results only if the battle script syncs
 					// them in another way.

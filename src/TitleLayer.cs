@@ -118,7 +118,7 @@ public class TitleLayer : BaseLayer
 
 		newGameLayer = NewGameLayer.create(eventExecute);
 		newGameLayer.setPositionZ(8000.0f);
-		onlineLayer = OnlineLayer.create(eventExecute, 1);
+		onlineLayer = OnlineLayer.create(eventExecute, ComConst.ONLINE_BATTLE_MODE_FREE);
 		onlineLayer.setPositionZ(8000.0f);
 		// Both event keys are cleared here so a value left from an earlier session cannot trigger
 		// a load or online jump.
