@@ -57,7 +57,7 @@ public class CreditWindow : BaseSprite {
 
 		maskBottom = GameSprite.create("system/box_1");
 		maskBottom.name = "maskBottom";
-		maskBottom.setScale(back.getSize().x, ((960 - back.getSize().y) / 2) - 1);
+		maskBottom.setScale(back.getSize().x, ((ComConst.WINDOW_SIZE_H - back.getSize().y) / 2) - 1);
 		maskBottom.setPosition(0, -back.getSize().y + 1, -90);
 		maskBottom.setColor(ColorUtil.colorRGB255(0, 0, 0, 1));
 		back.addChild(maskBottom);

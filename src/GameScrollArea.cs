@@ -13,7 +13,7 @@ public class GameScrollArea : BaseSprite, InputGesture {
 	/// <summary>
 	/// Top-left corner like GameButton's: y is the top edge and height extends downward.
 	/// </summary>
-	protected Rect m_enableRect = new Rect(0, 960, 640, 960);
+	protected Rect m_enableRect = new Rect(0, ComConst.WINDOW_SIZE_H, ComConst.WINDOW_SIZE_W, ComConst.WINDOW_SIZE_H);
 
 	protected Vector2 m_scroll = Vector2.zero;
 	protected Vector2 m_minScroll = Vector2.zero;

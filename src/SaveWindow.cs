@@ -71,7 +71,7 @@ public class SaveWindow : BaseSprite
 
 		maskBottom = GameSprite.create("system/box_1");
 		maskBottom.name = "maskBottom";
-		maskBottom.setScale(back.getSize().x, (960 - back.getSize().y) / 2 - 1);
+		maskBottom.setScale(back.getSize().x, (ComConst.WINDOW_SIZE_H - back.getSize().y) / 2 - 1);
 		maskBottom.setPosition(0, -back.getSize().y + 1, -90);
 		maskBottom.setColor(ColorUtil.colorRGB255(90, 75, 60));
 		back.addChild(maskBottom);
@@ -94,7 +94,7 @@ public class SaveWindow : BaseSprite
 			cell.setPosition(0, cellY, -10);
 			cell.drawInit(createSaveCellData(i), true);
 			// Taps count only inside the visible list, not on cells scrolled under the masks.
-			cell.btn.setEnableRect(new Rect(0, 960 - 110, 640, back.getSize().y));
+			cell.btn.setEnableRect(new Rect(0, ComConst.WINDOW_SIZE_H - 110, 640, back.getSize().y));
 			scrollArea.addChild(cell);
 			saveCellList.Add(cell);
 			cellY -= CELL_SIZE;

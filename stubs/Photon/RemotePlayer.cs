@@ -50,7 +50,7 @@ internal class RemotePlayer : UnityEngine.MonoBehaviour
 			bcd.charaData = playerObject.cd;
 			bcdList.Add(bcd);
 		}
-		BattleActionData actionData = BattleActionData.create(bcdList, 1, userData.getSkillDataById(skillID));
+		BattleActionData actionData = BattleActionData.create(bcdList, BattleManager.USER_CHARA_ENEMY, userData.getSkillDataById(skillID));
 		actionData.calcDamege();
 		hitData.damegeFlag = true;
 		hitData.dame_hp = actionData.damege;
