@@ -24,8 +24,8 @@ public class FileUtil {
 		                               FileMode.Create,
 		                               FileAccess.Write);
 		BinaryWriter br = new BinaryWriter(fs);
-		// BinaryWriter.Write(string) puts a length prefix before the UTF-8 bytes, so the file is
-		// not plain text and readText's loader does not read it back as written.
+		// BinaryWriter.Write(string) puts a length prefix before the UTF-8 bytes, which is what
+		// SaveData.load and JsonDataAccess.load read back with BinaryReader.ReadString.
 		br.Write(inputText);
 
 		fs.Close();
