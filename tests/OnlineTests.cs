@@ -97,10 +97,7 @@ public class OnlineTests : System.IDisposable
 		GameRun run = toRoomsFromHome(new GameRun().boot());
 		playMatch(run);
 		Assert.True(run.shows("勝利") || run.shows("敗北"));
-		for (int i = 0; i < 40 && !run.shows("今日の行動を選んでください。"); i++) {
-			run.tap(320, 480);
-			run.wait(30);
-		}
+		run.tapUntil("今日の行動を選んでください。");
 		Assert.True(run.shows("対戦結果です。"));
 	}
 
