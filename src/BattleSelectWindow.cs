@@ -578,7 +578,7 @@ public class BattleSelectWindow:BaseSprite{
 		}else{
 			scrollArea.setEnableRect(back.getPositionWorld().x,back.getPositionWorld().y,back.getSize().x,back.getSize().y);
 			foreach(BattleSelectCell cell in battleSelectCellList){
-				cell.btn.setEnableRect(new Rect(0,174,640,676));
+				cell.btn.setEnableRect(new Rect(0,174+676,640,676));
 			}
 		}
 	}
