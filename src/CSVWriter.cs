@@ -92,9 +92,6 @@ public class CSVWriter<T>{
     }
 
     public void writeLineAll(List<T> targets) {
-        // Clears the prefixes gathered from the header, so the hash covers only record blocks,
-        // matching the reader, which drops its first prefix.
-        this.lineHeaders = string.Empty;
         for (int i = 0; i < (targets.Count); i++) {
             this.writeLine(targets[i]);
         }
