@@ -36,7 +36,8 @@ public class GameQuad : GameSprite
 	void Update()
 	{
 		baseUpdate();
-		updateAnime();
+		anime_mger.setEndAnime(updateAnime());
+		move_mger.setEndMove(updateMove());
 		updateQuad();
 	}
 
