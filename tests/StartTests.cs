@@ -87,4 +87,16 @@ public class StartTests
 		Assert.Equal(0.5f, sp.toObjectFromValueAndType("0.5", "float"));
 		Assert.Equal("1", sp.executeRPN(sp.toRPN(sp.parseToken("(3) - 2"))).value);
 	}
+
+	[Fact]
+	public void WordsInLowerCaseANegatedVariableAndSeveralStringsForAStringArrayAreRead()
+	{
+		EventManager em = EventManager.create(null);
+		ScriptParse sp = new ScriptParse(em);
+		Assert.Equal("true", sp.executeRPN(sp.toRPN(sp.parseToken("f = true"))).value);
+		sp.executeRPN(sp.toRPN(sp.parseToken("a = 2")));
+		Assert.Equal("-2", sp.executeRPN(sp.toRPN(sp.parseToken("b = -a"))).value);
+		sp.executeRPN(sp.toRPN(sp.parseToken("eventProc(\"roulette\", \"stop\")")));
+		Assert.Equal(new[] { "roulette", "stop" }, em.dao.eventList.Last().args);
+	}
 }

@@ -45,7 +45,7 @@ namespace ScriptParser
         static readonly Regex VALUE_STRING_REGEX = new Regex("^(" + '"' + @".+?" + '"' + @"|" + '"' + '"' + ")", RegexOptions.IgnoreCase);
 
         static readonly Regex RESERVE_REGEX = new Regex("^(True|False|and|or|not|is not|is|not in|in)\\b", RegexOptions.IgnoreCase);
-        static readonly Dictionary<string, ScriptToken> reserveMap = new Dictionary<string, ScriptToken>()
+        static readonly Dictionary<string, ScriptToken> reserveMap = new Dictionary<string, ScriptToken>(StringComparer.OrdinalIgnoreCase)
         {
             {"True",new ScriptToken("true","bool")},
             {"False",new ScriptToken("false","bool")},
@@ -499,11 +499,10 @@ namespace ScriptParser
                                 {
                                     // A string[] parameter takes every remaining stacked item from
                                     // position j onward as a string, so it must be the last
-                                    // parameter. The index count-1-k becomes negative once k
-                                    // passes count-1, so it only stays in range when the array
-                                    // fits in the parameter count.
+                                    // parameter. Item k is read at stack index count-1-k, as the
+                                    // call below pops them.
                                     for (int k = j; k < argsTokenList.Count; k++) {
-                                        if (!isStringType(argsTokenList[func.argsTypeList.Count - 1 - k].type))
+                                        if (!isStringType(argsTokenList[argsTokenList.Count - 1 - k].type))
                                         {
                                             isRightArgsType = true;
                                             break;
@@ -543,7 +542,7 @@ namespace ScriptParser
                                     // argsInc counts down while j counts up. Parameter j is popped
                                     // from the stack and read from argsTokenList[argsInc], the
                                     // same index mapping used during the type check.
-                                    for (int argsInc = argsCount - 1; argsInc >= 0; argsInc--)
+                                    for (int argsInc = argsCount - 1; argsInc >= 0 && j < argsCount; argsInc--)
                                     {
                                         if (func.argsTypeList[j] == typeof(string[]))
                                         {
@@ -1047,9 +1046,9 @@ namespace ScriptParser
             if (match.Success)
             {
 
-                // The lookup uses the matched text as it is, with the given casing. Only "True",
-                // "False", "and", "or" and "not" are keys, so other casings, or "is", "in", "is
-                // not" and "not in", throw KeyNotFoundException.
+                // The lookup ignores case, as the match does. Only "True", "False", "and", "or"
+                // and "not" are keys, so "is", "in", "is not" and "not in" throw
+                // KeyNotFoundException.
                 ScriptToken comp = reserveMap[match.Value];
                 ScriptToken token = new ScriptToken();
                 token.value = comp.value;
@@ -1105,12 +1104,14 @@ namespace ScriptParser
 
         /// <summary>
         /// When isNotTypeError is false, an unassigned variable comes back as a token with an empty
-        /// type and value, not an exception.
+        /// type and value, not an exception. A sign that parseToken put in front of the name is
+        /// not part of the variable's name; a minus negates a number.
         /// </summary>
         public ScriptToken getValueToToken(string name,bool isNotTypeError)
         {
             ScriptValue val = null;
-            if (!valueMap.TryGetValue(name, out val))
+            string sign = name.StartsWith("-") || name.StartsWith("+") ? name.Substring(0, 1) : string.Empty;
+            if (!valueMap.TryGetValue(name.Substring(sign.Length), out val))
             {
                 throw new ScriptParserException("not found value " + name + "....");
             }
@@ -1124,7 +1125,7 @@ namespace ScriptParser
 
 
             ScriptToken token = new ScriptToken();
-            token.value = val.value;
+            token.value = "-".Equals(sign) && isIntFloatType(val.type) ? string.Empty + (0f - float.Parse(val.value)) : val.value;
             token.type = val.type;
 
 
