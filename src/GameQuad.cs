@@ -35,9 +35,7 @@ public class GameQuad : GameSprite
 	// Update is called once per frame
 	void Update()
 	{
-		baseUpdate();
-		anime_mger.setEndAnime(updateAnime());
-		move_mger.setEndMove(updateMove());
+		updateForced();
 		updateQuad();
 	}
 
